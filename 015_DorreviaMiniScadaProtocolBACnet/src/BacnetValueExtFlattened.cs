@@ -1,0 +1,42 @@
+using System.IO.BACnet;
+
+namespace Dorrevia.MiniScada.Protocol.BACnet
+{
+    public class BacnetValueExtFlattened
+    {
+        // BACnetPropertyReference is a reference to an attribute of an objct - bacnet object type and property id and array index
+        public BacnetPropertyReference property;
+        public BacnetValue value;
+        // BACnetPriority is NOT an official BACNET GetPriority. However it may be useful to store priority array
+        public byte priority;
+        public BacnetObjectTypes Type { get; set; }
+        public uint Instance { get; set; }
+
+        public override string ToString()
+        {
+            return string.Format("[{0}-{1}:{2}] Ref:{3}:{4} Val:{5}", 
+                Instance, 
+                Type.ToString(), 
+                (uint) Type,
+                property.ToString(),
+                property.propertyIdentifier,
+                value.ToString());
+        }
+
+        /// <summary>
+        /// Numeric lookup key that combines the instance, object type and property identifier into
+        /// one value.
+        /// </summary>
+        public uint BACnetKey
+        {
+            get
+            {
+                // Example: Instance 5, Type 2 and property 85 give 5*10000 + 2*1000 + 85 = 52085.
+                // The arithmetic is uint, so large instances wrap around in an unchecked context.
+                return Instance*10000 + (uint)Type*1000 + property.propertyIdentifier;
+            }
+        }
+
+            
+    }
+}

@@ -1,0 +1,77 @@
+using Dorrevia.MiniScada.WinUI.Common.Interfaces;
+using Dorrevia.MiniScada.WinUI.Common.Interfaces.ViewComposition;
+using System.Windows;
+using System.Windows.Controls;
+using Infragistics.Windows.Ribbon;
+using Infragistics.Windows.Ribbon.Events;
+using Dorrevia.MiniScada.WinUI.Module.Main.MainViewModels;
+using Infragistics.Windows.DataPresenter;
+using Infragistics.Windows.Editors.Events;
+using Dorrevia.MiniScada.WinUI.Module.Main.LocalViewModels;
+using Dorrevia.MiniScada.WinUI.Module.Main.LocalViews;
+using Dorrevia.MiniScada.WinUI.Common.UACHelper;
+using Dorrevia.MiniScada.WinUI.Common.DorreviaGlobalHelpers;
+using Dorrevia.MiniScada.WinUI.Common.Debug;
+using Dorrevia.MiniScada.WinUI.Module.Main.CustomControls;
+using Dorrevia.MiniScada.WinUI.Common.DorreviaControls.HeatExchanger;
+using Dorrevia.MiniScada.WinUI.Module.Main.Common;
+using System.Timers;
+using Dorrevia.MiniScada.WinUI.Common.Languages;
+using System.Windows.Threading;
+using Dorrevia.MiniScada.Common.CommonObjects.Language;
+using Dorrevia.MiniScada.Common.CommonObjects.ControllerObject;
+using Dorrevia.MiniScada.WinUI.Service.Shared.Interface.HeatExchanger;
+using Dorrevia.MiniScada.WinUI.Module.Main.Common.PermissionsManagement;
+using Dorrevia.MiniScada.WinUI.Module.Main.Common.Language;
+using Dorrevia.MiniScada.WinUI.Common;
+using Dorrevia.MiniScada.WinUI.Module.Main.PropretyNodes;
+using Dorrevia.MiniScada.WinUI.Module.Main.PropertyNodes;
+using Dorrevia.MiniScada.WinUI.Module.Main.CommonWindows;
+using Infragistics.Windows.Themes;
+using Dorrevia.MiniScada.WinUI.Module.Main.Common.User;
+using Dorrevia.MiniScada.Common.CommonObjects.LogManagement;
+using System.Reflection;
+using Dorrevia.MiniScada.WinUI.Module.Main.CommonWindow;
+using Dorrevia.MiniScada.WinUI.Module.Main.Common.ApplicationMessages;
+using Infragistics.Controls.Charts;
+
+namespace Dorrevia.MiniScada.WinUI.Module.Main.MainViews
+{
+    /// <summary>
+    /// Interaction logic for EnergyView.xaml
+    /// </summary>
+    public partial class EnergyView : UserControl, IMainContent
+    {
+        #region IMainContent Members
+
+        /// <summary>
+        /// The shell receives this control itself as the content to show, so no wrapper element is
+        /// created.
+        /// </summary>
+        System.Windows.UIElement IMainContent.Content {
+            get { return this; }
+        }
+
+        #endregion
+        /// <summary>
+        /// Get or set view model
+        /// </summary>
+        internal EnergyViewModel ViewModel {
+            // Returns null when the DataContext is unset or holds another type, so callers must
+            // check for null before use.
+            get { return this.DataContext as EnergyViewModel; }
+            // Setting the DataContext here also passes it down to every child element of the view
+            // through WPF inheritance.
+            set { this.DataContext = value; }
+        }
+        /// <summary>
+        /// Default view
+        /// </summary>
+        public EnergyView ()
+        {
+            // The named gauges, combo editors and radio buttons are null until this call creates
+            // them, so any setup that touches them must come after it.
+            InitializeComponent ();
+        }
+    }
+}
