@@ -13,7 +13,6 @@ using System.Data.SqlClient;
 using Cynevex.Framework.QueryBuilder.Core.IntermediateStructures;
 using Cynevex.Framework.QueryBuilder.Core.Parsers;
 using Cynevex.Framework.QueryBuilder.Core.Generators;
-using Cynevex.Framework.QueryBuilder.Core.Exceptions;
 using Cynevex.Framework.QueryBuilder.Core.Helpers;
 #endregion
 

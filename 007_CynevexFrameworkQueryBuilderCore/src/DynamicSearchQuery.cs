@@ -283,6 +283,7 @@ FROM sys.objects o
             // The snippet's single placeholder receives the VALUES rows, for example
             // "(@p1,@p2,@p3),(@p4,@p5,@p6)".
             var metadataSql = WrapQueryInExecutingUserContext(string.Format(CultureInfo.InvariantCulture, RetrieveFieldMetadataSqlSnippet, whereBuf.ToString()));
+            AddExecutingContextParameter(parameters);
             var returnList = new List<EntityField>();
 
             using (var conn = CreateConnection())

@@ -11,6 +11,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
 
     using TevtType = System.Diagnostics.TraceEventType;
     using EntLog = Microsoft.Practices.EnterpriseLibrary.Logging.LogEntry;
+    using LogEntry = Cynevex.Framework.Core.Types.LogEntry;
 
     #endregion Using Directives
 
