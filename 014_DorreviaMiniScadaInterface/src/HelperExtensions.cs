@@ -105,7 +105,7 @@ namespace Dorrevia.MiniScada.Interface {
     /// Only the text before the first space is looked up, without regard to case; an unknown model
     /// is invalid whatever its version. Throws if model is null.
     /// </summary>
-    public static bool IsModelValid(string model, string version) {
+    public static bool IsModelValid(this string model, string version) {
 
       string modelKeyValue = model.CleanModel();
 

@@ -20,5 +20,21 @@ namespace Dorrevia.MiniScada.Interface
 		mA_0_20 = 7,
 
 		mA_4_20 = 8,
+
+		VoltageControl210 = VDC_2_10,
+
+		CurrentControl4_20 = mA_4_20,
+
+		VoltageControl0 = 9,
+
+		VoltageControl10 = 10,
+
+		VoltageControl35 = 11,
+
+		VoltageControl37 = 12,
+
+		VoltageControl1010 = 13,
+
+		CurrentControl20_4 = 14,
 	}
 }

@@ -2,7 +2,10 @@ namespace Dorrevia.MiniScada.Interface {
   public enum CSVImportStatus {
     ERROR,
     OK,
-    WARNING
+    WARNING,
+    Failed = ERROR,
+    Success = OK,
+    Warning = WARNING
   }
 
   /// <summary>
@@ -17,6 +20,26 @@ namespace Dorrevia.MiniScada.Interface {
     /// App key is MAC.
     /// </summary>
     MAC = 1,
+    /// <summary>
+    /// App key is the MAC address, read from the file.
+    /// </summary>
+    MACAddress = MAC,
+    /// <summary>
+    /// App key is the slave ID, used when the file holds no MAC address.
+    /// </summary>
+    SlaveID = 2,
+    /// <summary>
+    /// App key is the bus address, slave ID or MAC alike.
+    /// </summary>
+    SlaveIDOrMACAddress = 3,
+    /// <summary>
+    /// Not yet assigned.
+    /// </summary>
+    None = 4,
+    /// <summary>
+    /// The blank configuration offered before a file is read.
+    /// </summary>
+    Public = 5,
   }
 
   public enum CommunicationProtocol {

@@ -218,5 +218,129 @@ namespace Dorrevia.MiniScada.Interface
 		FlowCorrectionFactor,
 
 		AnalogOutputType,
+
+		AITerminal,
+
+		ActualFlowRateUnit,
+
+		ActualFlowRateUnit_Hybrid,
+
+		ActualPosition,
+
+		AnalogCO6CoolingPoint0,
+
+		AnalogCO6CoolingPoint100,
+
+		AnalogCO6HeatingPoint0,
+
+		AnalogCO6HeatingPoint100,
+
+		AnalogControlSignalType,
+
+		AnalogInVoltOrAmp,
+
+		AppCommandStatus,
+
+		BaudRate,
+
+		BusFallbackTime,
+
+		BusProtocol,
+
+		C06Mode,
+
+		CO6AutoExercise,
+
+		CO6Command,
+
+		ControlSignalType,
+
+		DesignFlowUnit,
+
+		DeviceAddress,
+
+		DirectOrReverseOperationMode,
+
+		EnergyManagement,
+
+		FlowRateFeedback,
+
+		FlowRateSetpointUnit,
+
+		HybridOutput,
+
+		InternalTemperatureUnit,
+
+		LegacyApplicationMode,
+
+		Location,
+
+		MaxActualFlowRate,
+
+		MaximumDesignFlow,
+
+		Mode,
+
+		ModeType,
+
+		Model,
+
+		NC_DEVICEID,
+
+		NC_FIRMWARE0,
+
+		NC_OUTPUT_MANUAL_INP_CTRL,
+
+		Name,
+
+		PowerUnit,
+
+		RangeAbility,
+
+		SceCounter,
+
+		SlaveIdOrMacAddress,
+
+		SlaveIdOrMacAddressAssignmentMethod,
+
+		T1Terminal,
+
+		T1Unit,
+
+		T2Terminal,
+
+		T2Unit,
+
+		T3Terminal,
+
+		T3Unit,
+
+		UnitsActualFlowRate,
+
+		UnitsDesignFlow,
+
+		UnitsFlowRateSetpoint,
+
+		UnitsPower,
+
+		UnitsT1,
+
+		UnitsT2,
+
+		UnitsT3,
+
+		UnitsTemperature,
+
+		UserDefinedMaxDesignFlow,
+
+		UserDefinedNominalFlow,
+
+		UserDefinedValveName,
+
+		UserDefinedValvePosition,
+
+		VDFlowLimitValue,
+
+		ValveCommand,
 	}
 }

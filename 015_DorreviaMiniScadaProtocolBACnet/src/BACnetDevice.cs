@@ -188,6 +188,11 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             get { return false; }
         }
 
+        /// <summary>
+        /// The protocol the device reads and writes its properties through.
+        /// </summary>
+        internal IProtocolHelper ProtocolHelper => _protocolHelper;
+
         #endregion IBACnetDevice implementation
 
 
@@ -268,6 +273,31 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             // only on a change.
             OnPropertyChanged(this, new PropertyChangedEventArgs("HasAlarm"));
             IsRefreshing = false;
+        }
+
+        /// <summary>
+        /// Reads the alarm inputs again and tells listeners; returns whether any alarm is on. A
+        /// device whose properties are not read yet has no alarms to refresh.
+        /// </summary>
+        public bool RefreshAlarms()
+        {
+            if (!BACnetDeviceHelper.ArePropertiesInitialized(this.Properties))
+                return false;
+            this.Properties
+                .Cast<BACnetProperty>()
+                .Where(c => c.Selector == "AlarmInput")
+                .ToList()
+                .ForEach(c => c.Read());
+            OnPropertyChanged(this, new PropertyChangedEventArgs("HasAlarm"));
+            return HasAlarm;
+        }
+
+        /// <summary>
+        /// The same device: same bus address and serial.
+        /// </summary>
+        public bool Compare(IDevice other)
+        {
+            return other != null && other.Id == this.Id && other.Serial == this.Serial;
         }
 
         public void RefreshAllProperties()

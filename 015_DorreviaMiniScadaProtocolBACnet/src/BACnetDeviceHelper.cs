@@ -70,8 +70,8 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
       BacnetAddress adr,
       uint deviceId,
       PropertyDefinitions<PropertyDefinitionExt> definitions,
-      Action<BACnetProperty> read,
-      Func<BACnetProperty, bool> write)
+      Action<BACnetProperty> read = null,
+      Func<BACnetProperty, bool> write = null)
     {
       return
         definitions.Properties.Where(c => c.IsBACnet() && c.BACnetKey == value.BACnetKey)

@@ -67,6 +67,18 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
         }
 
         /// <summary>
+        /// A property of the device as its definition describes it, named after the definition
+        /// and holding no value until it is read; reads and writes go through the device's
+        /// protocol.
+        /// </summary>
+        public BACnetProperty(PropertyDefinitionExt propertyDefinition, BACnetDevice device)
+            : this(device.Address, propertyDefinition, propertyDefinition.Name, device.DeviceId,
+                  new BacnetValue((BacnetApplicationTags)propertyDefinition.BacnetApplicationTag, null),
+                  device.ProtocolHelper.ReadPropertyForDevice, device.ProtocolHelper.WritePropertyForDevice, device.GetVersion)
+        {
+        }
+
+        /// <summary>
         /// Is property value valid or not.
         /// Value may be invalid if connection is unavailable or not responding.
         /// </summary>

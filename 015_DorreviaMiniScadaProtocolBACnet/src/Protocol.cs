@@ -1,5 +1,4 @@
 using Dorrevia.MiniScada.Interface;
-using Dorrevia.MiniScada.Protocol.BACnet.Helpers;
 using Dorrevia.MiniScada.Protocol.Refresher;
 using Dorrevia.MiniScada.Utilities.Logging;
 using Dorrevia.MiniScada.Utilities.PropertiesXml;
@@ -26,6 +25,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
         private IProgress<IDevice> _sendDevice;
         private bool _lastOperationStatus = false;
         private bool _isSearching = false;
+        private readonly DeviceRefresher _refresh;
 
         public PropertyDefinitions<PropertyDefinitionExt> AllProperties { get; } = null;
 
@@ -35,6 +35,8 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             // Definitions are deep-cloned, so changes made through this driver do not touch the
             // caller's definitions.
             AllProperties = new PropertyDefinitions<PropertyDefinitionExt> { Properties = BACnetDeviceHelper.SwitchToValue2(propertyDefinitions.Properties).Select(c => c.DeepClone()).ToList() };
+            // Found devices have their alarms refreshed in turn, alarmRefresSleepMs apart.
+            _refresh = new DeviceRefresher(alarmRefresSleepMs) { OnDeviceRefresh = DeviceRefreshed };
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -89,10 +91,12 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
 
         public void StartRefreshingDevices()
         {
+            _refresh.StartRefresh();
         }
 
         public void StopRefreshingDevices()
         {
+            _refresh.StopRefresh();
         }
 
         #endregion
@@ -117,6 +121,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             if (!_isSearching)
             {
                 _receivedDevices = new Dictionary<byte, IBACnetDevice>();
+                _refresh.Clear();
                 try
                 {
                     // Up to three attempts, where later ones run only if the earlier ones found
@@ -163,6 +168,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
                                 busyContentProgress?.Report($"Reading BACnet Device Object for device with serial {device.DeviceId} and address {device.Address}... {deviceIndex}/{receivedTemp.Count}");
 
                                 device.DeviceObject = await ReadDeviceProperties(device.Address, device.DeviceId);
+                                _refresh.AddDevice(device);
                                 _sendDevice?.Report(device);
 
                                 // The remaining 0.9 is shared per device, e.g. with 4 devices,
@@ -398,6 +404,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
                 StopRefreshingDevices();
                 Close();
             }
+            _refresh.Dispose();
         }
 
         #endregion

@@ -81,6 +81,9 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             }
             catch (Exception e)
             {
+                // A connection that failed to open is not kept, so the protocol does not count as
+                // active.
+                _bacnet_client = null;
                 throw new Exception(string.Format("Error while opening connection on port {0}. Message: {1}", _portName, e.Message), e);
             }
         }
@@ -323,6 +326,56 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             {
                 Logger.ToLog(e1, "Exception in ReadVersions! Message: " + e1.Message, TraceEventType.Error);
                 return null;
+            }
+        }
+
+        /// <summary>
+        /// Reads the device object: identity, vendor, model, versions and the other properties
+        /// that GetBACnetPropertyIds names for it. Returns null when the device cannot be read.
+        /// </summary>
+        public async Task<IList<BacnetPropertyValue>> ReadDeviceProperties(BacnetAddress adr, UInt32 deviceId)
+        {
+            IList<BacnetPropertyValue> values = new List<BacnetPropertyValue>();
+            try
+            {
+                if (await ReadProperties(adr, new BacnetObjectId(BacnetObjectTypes.OBJECT_DEVICE, deviceId), GetBACnetPropertyIds(BacnetObjectTypes.OBJECT_DEVICE, true), values))
+                    return values;
+                return null;
+            }
+            catch (Exception e1)
+            {
+                Logger.ToLog(e1, "Exception in ReadDeviceProperties! Message: " + e1.Message, TraceEventType.Error);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The properties read of an object of the given type: for the device object its
+        /// description, otherwise the present value, with the units of analog objects when
+        /// withUnits is set.
+        /// </summary>
+        protected static BacnetPropertyIds[] GetBACnetPropertyIds(BacnetObjectTypes type, bool withUnits)
+        {
+            switch (type)
+            {
+                case BacnetObjectTypes.OBJECT_DEVICE:
+                    return new[]
+                    {
+                        BacnetPropertyIds.PROP_OBJECT_IDENTIFIER, BacnetPropertyIds.PROP_OBJECT_TYPE, BacnetPropertyIds.PROP_OBJECT_NAME,
+                        BacnetPropertyIds.PROP_VENDOR_NAME, BacnetPropertyIds.PROP_VENDOR_IDENTIFIER, BacnetPropertyIds.PROP_MODEL_NAME,
+                        BacnetPropertyIds.PROP_FIRMWARE_REVISION, BacnetPropertyIds.PROP_APPLICATION_SOFTWARE_VERSION,
+                        BacnetPropertyIds.PROP_PROTOCOL_VERSION, BacnetPropertyIds.PROP_SYSTEM_STATUS,
+                        BacnetPropertyIds.PROP_SEGMENTATION_SUPPORTED, BacnetPropertyIds.PROP_APDU_TIMEOUT,
+                        BacnetPropertyIds.PROP_NUMBER_OF_APDU_RETRIES, BacnetPropertyIds.PROP_LOCATION, BacnetPropertyIds.PROP_DESCRIPTION
+                    };
+                case BacnetObjectTypes.OBJECT_ANALOG_INPUT:
+                case BacnetObjectTypes.OBJECT_ANALOG_OUTPUT:
+                case BacnetObjectTypes.OBJECT_ANALOG_VALUE:
+                    return withUnits
+                        ? new[] { BacnetPropertyIds.PROP_PRESENT_VALUE, BacnetPropertyIds.PROP_UNITS }
+                        : new[] { BacnetPropertyIds.PROP_PRESENT_VALUE };
+                default:
+                    return new[] { BacnetPropertyIds.PROP_PRESENT_VALUE };
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.ComponentModel;
 using System.Xml.Serialization;
 
