@@ -19,7 +19,7 @@ using Modbus.IO;
 
 namespace Dorrevia.MiniScada.Protocol.Modbus
 {
-    public class Protocol : ModbusProtocolBase, IModbusProtocol
+    public class Protocol : ModbusProtocolBase, IModbusProtocol, IFirmwareUpgrade
     {
         /// <summary>
         /// Static, so one object is shared by every Protocol instance.
@@ -45,6 +45,7 @@ namespace Dorrevia.MiniScada.Protocol.Modbus
             ushort fromAddress, ushort toAddress, PropertyDefinitions<PropertyDefinition> propertyDefinitions)
             : base(portName, fromAddress, toAddress, propertyDefinitions)
         {
+            AllProperties = propertyDefinitions;
             Initialize(portName, baudRate, dataBits, parity, stopBits, timeout);
         }
 
@@ -52,6 +53,7 @@ namespace Dorrevia.MiniScada.Protocol.Modbus
             ushort fromAddress, ushort toAddress, uint alarmRefresSleepMs, PropertyDefinitions<PropertyDefinition> propertyDefinitions) 
             : base(portName, fromAddress, toAddress, alarmRefresSleepMs, propertyDefinitions)
         {
+            AllProperties = propertyDefinitions;
             Initialize(portName, baudRate, dataBits, parity, stopBits, timeout);
         }
 

@@ -104,10 +104,12 @@ namespace Dorrevia.MiniScada.Utilities
                 Settings.Add(new ComGatesSettings(Settings.Count + 1, comPort, comPort));
             }
 
-            // The virtual port is always added last with the fixed id Globals.VirtualPortS, so the
-            // list is never empty after enumeration. If a real port has the same id, the lookup
-            // finds the real port first.
+            // The virtual ports (Energy, Medium and Large devices) are always added last with the
+            // fixed ids Globals.VirtualPortS, M and L, so the list is never empty after
+            // enumeration. If a real port has the same id, the lookup finds the real port first.
             Settings.Add(new ComGatesSettings(Globals.VirtualPortS, "Virtual port", "Virtual port"));
+            Settings.Add(new ComGatesSettings(Globals.VirtualPortM, "Virtual port M", "Virtual port M"));
+            Settings.Add(new ComGatesSettings(Globals.VirtualPortL, "Virtual port L", "Virtual port L"));
         }
 
         /// <summary>

@@ -106,6 +106,10 @@ namespace Dorrevia.NovoCon.Bootloader.Firmware
                     Firmware.Data = ReadFirmware(FilePath);
 
                     Firmware.FirmwareSize = Firmware.Data.Count;
+
+                    // A file whose data do not sum to the CRC of its header is refused.
+                    if (CalculateCRC(Firmware.Data, FirmwareDefinitions.MaximumSize) != Firmware.CRC)
+                        throw new InvalidDataException("Firmware data do not match the CRC of the file header.");
                 }
             }
             catch (Exception ex)
@@ -162,9 +166,14 @@ namespace Dorrevia.NovoCon.Bootloader.Firmware
             return ReturnFirmware;
         }
 
+        /// <summary>
+        /// The firmware data follow the header and its blank line.
+        /// </summary>
         private static List<byte> ReadFirmware(string FilePath)
         {
-            return File.ReadAllBytes(FilePath).ToList();
+            byte[] fileData = File.ReadAllBytes(FilePath);
+
+            return fileData.Skip(SearchFirmwareStartingIndex(fileData)).ToList();
         }
         /// <summary>
         /// Pasrses the Header of the firmware File
