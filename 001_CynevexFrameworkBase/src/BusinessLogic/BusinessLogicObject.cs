@@ -12,7 +12,7 @@ namespace Cynevex.Framework.Base.BusinessLogic
   using Cynevex.Framework.Core.Utilities.Helpers;
   using Cynevex.Framework.Settings;
 
-  public class BusinessLogicObject : IBusinessLogicObject
+  public class BusinessLogicObject : IBusinessLogicObject, IDisposable
   {
     private Dictionary<Type, IDataAccessObject> _dalInstances = null;
     private ApplicationSettings _applicationSettings = null;

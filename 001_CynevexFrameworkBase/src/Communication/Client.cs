@@ -10,10 +10,11 @@ namespace Cynevex.Framework.Base.Communication
   using Microsoft.Practices.EnterpriseLibrary.PolicyInjection;
   using Cynevex.Framework.BusinessLogic.Server;
   using Cynevex.Framework.Core.Utilities;
-  using Cynevex.Framework.Core.Utilities.Caching;
+  using static Cynevex.Framework.Core.Utilities.Caching;
   using Cynevex.Framework.Core.Utilities.Cryptography;
   using Cynevex.Framework.Core.Utilities.Helpers;
   using Cynevex.Framework.Entities;
+  using Session = Cynevex.Framework.Entities.Session;
 
   public abstract class Client : IDisposable
   {

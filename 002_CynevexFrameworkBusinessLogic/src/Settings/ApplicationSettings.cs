@@ -20,7 +20,7 @@ namespace Cynevex.Framework.BusinessLogic.Settings
     /// <summary>
     /// Provides methods for reading and writing application settings.
     /// </summary>
-    public class ApplicationSettings : BusinessLogic.Base, IApplicationSettings
+    public class ApplicationSettings : Cynevex.Framework.Base.BusinessLogic.BusinessLogicObject, IApplicationSettings
     {
         /// <summary>
         /// Static, so every instance in the process shares it; file reads and writes of the
@@ -223,7 +223,7 @@ namespace Cynevex.Framework.BusinessLogic.Settings
                     // Zero rows means the application has no stored settings; this returns null,
                     // not an empty string, so callers see three results: null (no row or null
                     // column), empty (error) or the XML.
-                    if (SettingsDataAccess.GetApplicationSettings(ds.GO_ApplicationSettings, applicationName) == 0)
+                    if (SettingsDataAccess.GetApplicationSettings(ds.GO_ApplicationSettings, applicationName, null) == 0)
                     {
                         return null;
                     }

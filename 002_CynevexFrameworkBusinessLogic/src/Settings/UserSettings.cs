@@ -20,7 +20,7 @@ namespace Cynevex.Framework.BusinessLogic.Settings
     /// <summary>
     /// Provides methods for reading and writing user settings.
     /// </summary>
-    public class UserSettings : BusinessLogic.Base, IUserSettings
+    public class UserSettings : Cynevex.Framework.Base.BusinessLogic.BusinessLogicObject, IUserSettings
     {
         /// <summary>
         /// Static, so every instance in the process shares the lock on the user settings file.
@@ -171,7 +171,7 @@ namespace Cynevex.Framework.BusinessLogic.Settings
                 {
                     // Zero rows and a null column both give an empty string; unlike the
                     // application read, this never returns null.
-                    if (SettingsDataAccess.GetUserSettings(ds.GO_UserSettings, userId) != 0)
+                    if (SettingsDataAccess.GetUserSettings(ds.GO_UserSettings, userId, null) != 0)
                     {
                         DSUserSettings.GO_UserSettingsRow user = ds.GO_UserSettings[0];
                         if (!user.IsSettingsNull())

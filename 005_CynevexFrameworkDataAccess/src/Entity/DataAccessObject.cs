@@ -6,6 +6,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Reflection;
 
+using Cynevex.Framework.Core.Enumerations;
 using Cynevex.Framework.Core.Exceptions;
 using Cynevex.Framework.Core.Interfaces;
 using Cynevex.Framework.Entities.Attributes;
@@ -123,7 +124,7 @@ namespace Cynevex.Framework.DataAccess.Entity
             where TResult : new()
         {
             // Null mappers select the defaults derived from TResult's mapping attributes.
-            return this.ExecuteStoredProcedure<TResult>(storedProcedure, dataAuditParameters, null, null, parameterData);
+            return this.ExecuteStoredProcedure<TResult>(storedProcedure, dataAuditParameters, null, (IRowMapper<TResult>)null, parameterData);
         }
 
         /// <summary>

@@ -7,7 +7,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 
 using Cynevex.Framework.Core.Utilities;
-using Cynevex.Framework.Core.Entity;
 
 namespace Cynevex.Framework.DataAccess.Entity
 {

@@ -8,7 +8,7 @@ namespace Cynevex.Framework.DataAccess.Server
 
     using Cynevex.Framework.Core.Interfaces;
     using Cynevex.Framework.Entities;
-    using Cynevex.Framework.Entities.Server.DSActivityLog;
+    using static Cynevex.Framework.Entities.Server.DSActivityLog;
 
     /// <summary>
     /// Microsoft SQL Server implementation for <see cref="IActivity"/> 
