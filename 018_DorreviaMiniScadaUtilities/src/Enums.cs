@@ -19,7 +19,8 @@ namespace Dorrevia.MiniScada.Utilities
     SettingsAndErrors,
     FirmwareUpgrade,
     ATParametersUpdate,
-    CSVConfigurationImport
+    CSVConfigurationImport,
+    ReadDevices
   }
 
 
