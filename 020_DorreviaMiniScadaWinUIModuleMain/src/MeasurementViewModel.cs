@@ -3,9 +3,7 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main
     using Dorrevia.Framework.Wpf;
     using Dorrevia.MiniScada.Interface;
     using Dorrevia.MiniScada.Utilities;
-    using Dorrevia.MiniScada.Utilities.Entities;
     using Dorrevia.MiniScada.WinUI.Common;
-    using Dorrevia.MiniScada.WinUI.Common.Helpers;
     using Dorrevia.MiniScada.WinUI.Common.Interfaces;
     using Dorrevia.MiniScada.WinUI.Common.Interfaces.Services;
     using Dorrevia.MiniScada.WinUI.Common.Models;

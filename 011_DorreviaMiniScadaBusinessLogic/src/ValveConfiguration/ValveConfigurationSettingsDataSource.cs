@@ -83,7 +83,7 @@ namespace Dorrevia.MiniScada.BusinessLogic.ValveConfiguration
             {
                 using (TextReader reader = File.OpenText(fileName))
                 {
-                    // Uses the current culture, so numbers and dates read here must be in the same
+                    // Uses the current culture, so numbers read here must be in the same
                     // culture that SaveNovoConsConfiguration wrote them in.
                     var csv = new CsvReader(reader, CultureInfo.CurrentCulture);
                     csv.Configuration.Delimiter = ";";
@@ -105,11 +105,9 @@ namespace Dorrevia.MiniScada.BusinessLogic.ValveConfiguration
                         }
                         if (i == 2)
                         {
-                            // Convert.ToDateTime parses with the current culture. A file saved as
-                            // "d.MM.yyyy", for example "5.03.2024", may fail to parse on a machine
-                            // whose culture expects another order, and the whole load then returns
-                            // null.
-                            configurationFile.Date = Convert.ToDateTime(csv.GetField(1));
+                            // Read in the "d.MM.yyyy" form that SaveNovoConsConfiguration writes,
+                            // for example "5.03.2024", whatever the machine's culture.
+                            configurationFile.Date = DateTime.ParseExact(csv.GetField(1), "d.MM.yyyy", CultureInfo.InvariantCulture);
                         }
                         if (i == 1)
                         {

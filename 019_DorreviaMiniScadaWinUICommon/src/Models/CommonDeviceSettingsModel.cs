@@ -10,6 +10,8 @@ namespace Dorrevia.MiniScada.WinUI.Common.Models
     using Dorrevia.MiniScada.Utilities;
     using Dorrevia.MiniScada.Utilities.Logging;
     using Dorrevia.MiniScada.WinUI.Common.Interfaces.Services;
+    using DeviceApplicationMode = Dorrevia.MiniScada.Interface.ApplicationMode;
+    using SelectedApplicationMode = Dorrevia.MiniScada.WinUI.Common.Interfaces.ApplicationMode;
 
     #endregion
 
@@ -134,6 +136,48 @@ namespace Dorrevia.MiniScada.WinUI.Common.Models
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The mode that the operation tab shows as selected. Hybrid devices number the two modes
+        /// they have as the tab does; the other kinds number each mode one step further, so their
+        /// DigitalHeatingShutOff reads as Analog and their InvertedDigitalCO6 as DigitalCO6. Null
+        /// when the stored number stands for none of the tab's modes.
+        /// </summary>
+        public SelectedApplicationMode? GetSelectedApplicationMode()
+        {
+            DeviceApplicationMode mode = (DeviceApplicationMode)_applicationMode;
+
+            if (IsHybridDevice)
+            {
+                switch (mode)
+                {
+                    case DeviceApplicationMode.Analog:
+                        return SelectedApplicationMode.Analog;
+                    case DeviceApplicationMode.DigitalHeatingShutOff:
+                        return SelectedApplicationMode.DigitalHeatingShutOff;
+                }
+
+                return null;
+            }
+
+            switch (mode)
+            {
+                case DeviceApplicationMode.DigitalHeatingShutOff:
+                    return SelectedApplicationMode.Analog;
+                case DeviceApplicationMode.DigitalExercising:
+                    return SelectedApplicationMode.DigitalHeatingShutOff;
+                case DeviceApplicationMode.InvertedDigitalCO6:
+                    return SelectedApplicationMode.DigitalCO6;
+                case DeviceApplicationMode.InvertedDigitalExercising:
+                    return SelectedApplicationMode.InvertedDigitalCO6;
+                case DeviceApplicationMode.InvertedAnalogControlCO6:
+                    return SelectedApplicationMode.AnalogControlCO6;
+                case DeviceApplicationMode.InvertedAnalogControlExercising:
+                    return SelectedApplicationMode.InvertedAnalogControlCO6;
+            }
+
+            return null;
         }
 
         public int EnergyManagement

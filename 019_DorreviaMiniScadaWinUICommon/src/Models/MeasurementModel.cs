@@ -943,6 +943,31 @@ namespace Dorrevia.MiniScada.WinUI.Common.Models
             }));
         }
 
+        public Interfaces.ActuatorMode GetActuatorMode()
+        {
+            return (Interfaces.ActuatorMode)ActuatorMode;
+        }
+
+        public int GetCO6Mode()
+        {
+            return CO6Mode;
+        }
+
+        /// <summary>
+        /// The slider's position, from 0 to 100, for a flow rate in the actual flow rate unit: a
+        /// percentage as it is, a flow as its share of the maximum actual flow rate, and 0 while
+        /// that maximum is unknown.
+        /// </summary>
+        public double GetActualFlowRateSlider(double flowRateFeedback)
+        {
+            if (ActualFlowRateUnit == NovoConUnit.Percent)
+            {
+                return flowRateFeedback;
+            }
+
+            return MaxActualFlowRate > 0 ? flowRateFeedback / MaxActualFlowRate * 100 : 0;
+        }
+
         /// <summary>
         /// A fresh token source is needed because Clean may have cancelled the previous one, and a
         /// cancelled token would stop every new refresh task. The first read starts at once rather

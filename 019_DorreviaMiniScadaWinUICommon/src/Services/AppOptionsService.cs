@@ -138,8 +138,7 @@ namespace Dorrevia.MiniScada.WinUI.Common.Services
             // Model values are copied into the entity before it is persisted; otherwise the save
             // would store stale data.
             GeneralOptionsInternal.SaveData();            
-            // Window settings are not copied here, so their model's SaveData must be called
-            // separately.
+            WindowSettingsInternal.SaveData();
             BusinessLogicHelper.SaveUserSettings(_userSettings);
          }
          catch (Exception ex)

@@ -66,6 +66,9 @@ namespace Dorrevia.MiniScada.WinUI.Common.Services
         public DeviceService(IValveConfigurationSettingsDataSource valveConfigurationSettingsDataSource)
         {
             _valveConfigurationSettingsDataSource = valveConfigurationSettingsDataSource;
+            // The valve model follows the shell's tab switches, starting and stopping the refresh
+            // of the models that each tab shows.
+            _selectedTabChanged.Register(this, (service, tab) => service.Valves.OnSelectedTabChanged(tab));
         }
         #endregion
 
@@ -969,7 +972,7 @@ namespace Dorrevia.MiniScada.WinUI.Common.Services
 
         public void DeAirCheckedDevices(Action EnableCalibrateAll)
         {
-            WriteValueToAll(NovoConProperty.ValveCommand, 4, EnableCalibrateAll);
+            WriteValueToChecked(NovoConProperty.ValveCommand, 4, EnableCalibrateAll);
         }
 
         public void CalibrateAllDevices(Action EnableCalibrateAll)
@@ -1196,7 +1199,7 @@ namespace Dorrevia.MiniScada.WinUI.Common.Services
             string result = "";
             if (configurations.Count > 0)
             {
-                _importCSVConfigurationStarted.NotifyObservers(new DataTransferArgumetnsEventArgs(DataTransferType.ImportCSVConfiguration));
+                _importCSVConfigurationStarted.NotifyObservers(new DataTransferArgumetnsEventArgs(DataTransferType.CSVConfigurationImport));
                 Protocol.StopRefreshingDevices();
                 int processedCount = 0;
                 int totalCount = configurations.Count;
@@ -1240,7 +1243,7 @@ namespace Dorrevia.MiniScada.WinUI.Common.Services
                     Logger.ToLog(ex);
                     Protocol.StartRefreshingDevices();
                 }
-                _importCSVConfigurationEnded.NotifyObservers(new DataTransferArgumetnsEventArgs(DataTransferType.ImportCSVConfiguration));
+                _importCSVConfigurationEnded.NotifyObservers(new DataTransferArgumetnsEventArgs(DataTransferType.CSVConfigurationImport));
                 Protocol.StartRefreshingDevices();
             }
             return result;

@@ -206,7 +206,6 @@ namespace Dorrevia.MiniScada.WinUI.Common.Services
          AddressesTo = _generalOptions.AddressesTo;
          Timeout = _generalOptions.Timeout;
          Protocol = _generalOptions.Protocol;
-         // SourceAddress is loaded here, but SaveData never writes it back.
          SourceAddress = _generalOptions.SourceAddress;
          MaxMaster = _generalOptions.MaxMaster;
       }
@@ -226,6 +225,7 @@ namespace Dorrevia.MiniScada.WinUI.Common.Services
          _generalOptions.Coding = Coding;
          _generalOptions.AddressesFrom = AddressesFrom;
          _generalOptions.AddressesTo = AddressesTo;
+         _generalOptions.SourceAddress = SourceAddress;
          _generalOptions.MaxMaster = MaxMaster;
          _generalOptions.Timeout = Timeout;
          _generalOptions.Protocol = Protocol;

@@ -225,6 +225,8 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main.Ribbon
             private void CreateCommands()
             {
                 SearchDevicesCommandAsync    = new AwaitableDelegateCommand(SearchDevicesAsync);
+                // Get Data searches the bus again with the stored connection settings.
+                _getDataDeviceCommand        = new ViewModelCommand { Action = () => SearchDevicesCommandAsync.Execute(null) };
                 _datasheetCommand            = new ViewModelCommand { Action = OpenDatasheet }; 
                 _applicationOverviewCommand  = new ViewModelCommand { Action = OpenApplicationOverview }; 
                 _calibrateDeviceCommand      = new ViewModelCommand { Action = CalibrateDevice };

@@ -1,0 +1,341 @@
+#region Using Directives
+
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Input;
+using Dorrevia.Framework.Wpf;
+using Dorrevia.MiniScada.WinUI.Common;
+using Dorrevia.MiniScada.WinUI.Common.Interfaces.Services;
+using Dorrevia.MiniScada.WinUI.Common.Models;
+using DeviceApplicationMode = Dorrevia.MiniScada.Interface.ApplicationMode;
+using SelectedApplicationMode = Dorrevia.MiniScada.WinUI.Common.Interfaces.ApplicationMode;
+
+#endregion
+
+namespace Dorrevia.MiniScada.WinUI.Module.Main.MainViews
+{
+    /// <summary>
+    /// View model of the configuration tab. Each setting is written to the selected valve; the
+    /// flows, alpha value and actuator speed are also written to the checked valves. The values
+    /// are read again whenever the configuration model or the selection changes.
+    /// </summary>
+    public class ConfigurationViewModel : MainUIViewModelBase
+    {
+        #region Private Fields
+
+        private IDeviceService _deviceService;
+        private IDialogService _dialogService;
+        private ValveModel _valveModel;
+
+        #endregion
+
+        #region Constructors
+
+        public ConfigurationViewModel(IServiceLocator serviceLocator)
+            : base(serviceLocator)
+        {
+            WarmResetCommand = new AwaitableDelegateCommand(() => Reset(false));
+            ColdResetCommand = new AwaitableDelegateCommand(() => Reset(true));
+        }
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>
+        /// The configuration of the selected valve, which the view reads and writes.
+        /// </summary>
+        public ConfigurationModel Configuration
+        {
+            get { return _valveModel == null ? null : _valveModel.ValveConfiguration; }
+        }
+
+        public ICommand WarmResetCommand { get; private set; }
+
+        public ICommand ColdResetCommand { get; private set; }
+
+        public double DesignFlow
+        {
+            get { return Configuration.DesignFlow; }
+            set
+            {
+                Configuration.DesignFlow = value;
+                _deviceService.SetDesignFlowForCheckedDevices(value);
+                InvokePropertyChanged(() => DesignFlow);
+            }
+        }
+
+        public double HeatingDesignFlow
+        {
+            get { return Configuration.HeatingDesignFlow; }
+            set
+            {
+                Configuration.HeatingDesignFlow = value;
+                _deviceService.SetHeatingDesignFlowForCheckedDevices(value);
+                InvokePropertyChanged(() => HeatingDesignFlow);
+            }
+        }
+
+        public double CoolingDesignFlow
+        {
+            get { return Configuration.CoolingDesignFlow; }
+            set
+            {
+                Configuration.CoolingDesignFlow = value;
+                _deviceService.SetCoolingDesignFlowForCheckedDevices(value);
+                InvokePropertyChanged(() => CoolingDesignFlow);
+            }
+        }
+
+        public double AlphaValue
+        {
+            get { return Configuration.AlphaValue; }
+            set
+            {
+                Configuration.AlphaValue = value;
+                _deviceService.SetAlphaValueForCheckedDevices(value);
+                InvokePropertyChanged(() => AlphaValue);
+            }
+        }
+
+        public int ActuatorSpeed
+        {
+            get { return Configuration.ActuatorSpeed; }
+            set
+            {
+                Configuration.ActuatorSpeed = value;
+                _deviceService.SetActuatorSpeedForCheckedDevices(value);
+                InvokePropertyChanged(() => ActuatorSpeed);
+            }
+        }
+
+        #region Application mode
+
+        public bool ApplicationModeAnalog
+        {
+            get { return IsApplicationMode(SelectedApplicationMode.Analog); }
+            set { SetApplicationMode(SelectedApplicationMode.Analog, value); }
+        }
+
+        public bool ApplicationModeDigital
+        {
+            get { return IsApplicationMode(SelectedApplicationMode.DigitalHeatingShutOff); }
+            set { SetApplicationMode(SelectedApplicationMode.DigitalHeatingShutOff, value); }
+        }
+
+        public bool ApplicationModeCO6
+        {
+            get { return IsApplicationMode(SelectedApplicationMode.DigitalCO6); }
+            set { SetApplicationMode(SelectedApplicationMode.DigitalCO6, value); }
+        }
+
+        public bool ApplicationModeInvertedCO6
+        {
+            get { return IsApplicationMode(SelectedApplicationMode.InvertedDigitalCO6); }
+            set { SetApplicationMode(SelectedApplicationMode.InvertedDigitalCO6, value); }
+        }
+
+        public bool ApplicationModeAnalogCO6
+        {
+            get { return IsApplicationMode(SelectedApplicationMode.AnalogControlCO6); }
+            set { SetApplicationMode(SelectedApplicationMode.AnalogControlCO6, value); }
+        }
+
+        public bool ApplicationModeInvertedAnalogCO6
+        {
+            get { return IsApplicationMode(SelectedApplicationMode.InvertedAnalogControlCO6); }
+            set { SetApplicationMode(SelectedApplicationMode.InvertedAnalogControlCO6, value); }
+        }
+
+        #endregion
+
+        #region CO6 mode (1 heating, 2 cooling, 3 shut-off, 4 exercising)
+
+        public bool CO6ModeHeating
+        {
+            get { return Configuration.CO6Mode == 1; }
+            set { SetCO6Mode(1, value); }
+        }
+
+        public bool CO6ModeCooling
+        {
+            get { return Configuration.CO6Mode == 2; }
+            set { SetCO6Mode(2, value); }
+        }
+
+        public bool CO6ModeShutOff
+        {
+            get { return Configuration.CO6Mode == 3; }
+            set { SetCO6Mode(3, value); }
+        }
+
+        public bool CO6ModeExercising
+        {
+            get { return Configuration.CO6Mode == 4; }
+            set { SetCO6Mode(4, value); }
+        }
+
+        #endregion
+
+        #region LED control (1 normal, 2 alarms only, 3 off, 4 blink)
+
+        /// <summary>
+        /// Identifies the selected valve: it blinks and the other valves' LEDs go off.
+        /// </summary>
+        public bool LEDControlBlink
+        {
+            get { return Configuration.LEDControl == 4; }
+            set
+            {
+                if (value) _deviceService.LEDControlBlinkSelectedDevice(Refresh);
+            }
+        }
+
+        /// <summary>
+        /// Sets every valve's LED back to normal.
+        /// </summary>
+        public bool LEDControlNormal
+        {
+            get { return Configuration.LEDControl == 1; }
+            set
+            {
+                if (value) _deviceService.LEDControlSetAllDevicesNormal(Refresh);
+            }
+        }
+
+        public bool LEDControlAlarmsOnly
+        {
+            get { return Configuration.LEDControl == 2; }
+            set { SetLEDControl(2, value); }
+        }
+
+        public bool LEDControlOff
+        {
+            get { return Configuration.LEDControl == 3; }
+            set { SetLEDControl(3, value); }
+        }
+
+        #endregion
+
+        #endregion
+
+        #region Methods
+
+        protected override void SetupDependencies(IServiceLocator serviceLocator)
+        {
+            if (serviceLocator == null) throw new ArgumentNullException("serviceLocator");
+
+            base.SetupDependencies(serviceLocator);
+
+            _deviceService = serviceLocator.GetService<IDeviceService>();
+            _dialogService = serviceLocator.GetService<IDialogService>();
+        }
+
+        protected override void OnInitialize()
+        {
+            base.OnInitialize();
+
+            _valveModel = _deviceService.Valves;
+            _valveModel.ValveConfiguration.DataChanged += Configuration_DataChanged;
+            _valveModel.SelectedValveItemChanged.Register(this, x => x.Refresh());
+            Refresh();
+        }
+
+        private void Configuration_DataChanged(object sender, EventArgs e)
+        {
+            Refresh();
+        }
+
+        /// <summary>
+        /// Makes the view read every value again.
+        /// </summary>
+        private void Refresh()
+        {
+            InvokePropertyChanged(() => Configuration);
+            InvokePropertyChanged(() => DesignFlow);
+            InvokePropertyChanged(() => HeatingDesignFlow);
+            InvokePropertyChanged(() => CoolingDesignFlow);
+            InvokePropertyChanged(() => AlphaValue);
+            InvokePropertyChanged(() => ActuatorSpeed);
+            InvokePropertyChanged(() => ApplicationModeAnalog);
+            InvokePropertyChanged(() => ApplicationModeDigital);
+            InvokePropertyChanged(() => ApplicationModeCO6);
+            InvokePropertyChanged(() => ApplicationModeInvertedCO6);
+            InvokePropertyChanged(() => ApplicationModeAnalogCO6);
+            InvokePropertyChanged(() => ApplicationModeInvertedAnalogCO6);
+            InvokePropertyChanged(() => CO6ModeHeating);
+            InvokePropertyChanged(() => CO6ModeCooling);
+            InvokePropertyChanged(() => CO6ModeShutOff);
+            InvokePropertyChanged(() => CO6ModeExercising);
+            InvokePropertyChanged(() => LEDControlBlink);
+            InvokePropertyChanged(() => LEDControlNormal);
+            InvokePropertyChanged(() => LEDControlAlarmsOnly);
+            InvokePropertyChanged(() => LEDControlOff);
+        }
+
+        private bool IsApplicationMode(SelectedApplicationMode mode)
+        {
+            return Configuration.GetSelectedApplicationMode() == mode;
+        }
+
+        /// <summary>
+        /// Writes the number that the device kind stores for the mode: hybrid devices number the
+        /// analog and digital modes as the tab does, the other kinds one step further.
+        /// </summary>
+        private void SetApplicationMode(SelectedApplicationMode mode, bool value)
+        {
+            if (value)
+            {
+                DeviceApplicationMode deviceMode;
+                switch (mode)
+                {
+                    case SelectedApplicationMode.Analog:
+                        deviceMode = Configuration.IsHybridDevice ? DeviceApplicationMode.Analog : DeviceApplicationMode.DigitalHeatingShutOff;
+                        break;
+                    case SelectedApplicationMode.DigitalHeatingShutOff:
+                        deviceMode = Configuration.IsHybridDevice ? DeviceApplicationMode.DigitalHeatingShutOff : DeviceApplicationMode.DigitalExercising;
+                        break;
+                    case SelectedApplicationMode.DigitalCO6:
+                        deviceMode = DeviceApplicationMode.InvertedDigitalCO6;
+                        break;
+                    case SelectedApplicationMode.InvertedDigitalCO6:
+                        deviceMode = DeviceApplicationMode.InvertedDigitalExercising;
+                        break;
+                    case SelectedApplicationMode.AnalogControlCO6:
+                        deviceMode = DeviceApplicationMode.InvertedAnalogControlCO6;
+                        break;
+                    default:
+                        deviceMode = DeviceApplicationMode.InvertedAnalogControlExercising;
+                        break;
+                }
+
+                Configuration.ApplicationMode = (int)deviceMode;
+            }
+
+            Refresh();
+        }
+
+        private void SetCO6Mode(int mode, bool value)
+        {
+            if (value) Configuration.CO6Mode = mode;
+            Refresh();
+        }
+
+        private void SetLEDControl(int ledControl, bool value)
+        {
+            if (value) Configuration.LEDControl = ledControl;
+            Refresh();
+        }
+
+        private async Task Reset(bool cold)
+        {
+            if (_valveModel.SelectedValve == null) return;
+
+            bool result = cold ? await _deviceService.ColdReset() : await _deviceService.WarmReset();
+            _dialogService.ShowMessage(result ? "Reset was finished successfully!" : "Reset was not successfully finished. Please check log file.");
+        }
+
+        #endregion
+    }
+}
