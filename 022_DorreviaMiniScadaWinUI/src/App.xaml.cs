@@ -2,17 +2,25 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Markup;
+using System.Windows.Threading;
 using Dorrevia.MiniScada.Utilities.Logging;
+using Dorrevia.MiniScada.WinUI.Common.Interfaces.Services;
 
 namespace Dorrevia.MiniScada.WinUI
 {
 	/// <summary>
 	/// Interaction logic for App.xaml
 	/// </summary>
-	public partial class App : Application, IDisposable
+	public partial class App : Application, IDisposable, IAppExceptionProvider
 	{
 		readonly Bootstrapper _bootstrapper;
+		readonly AppExceptionHandler _appExceptionHandler;
 		private ThemeResourcesUpdater _themeResourcesUpdater;
+
+	    /// <summary>
+	    /// Raised for every exception that reaches the UI thread's dispatcher unhandled.
+	    /// </summary>
+	    public event EventHandler<AppExceptionEventArgs> ExceptionRaised;
 
 	    /// <summary>
 	    /// OverrideMetadata for a given type may be applied only once per AppDomain, so
@@ -21,6 +29,8 @@ namespace Dorrevia.MiniScada.WinUI
 	    public App()
         {
             _bootstrapper = new Bootstrapper();
+            _appExceptionHandler = new AppExceptionHandler(this);
+            DispatcherUnhandledException += App_DispatcherUnhandledException;
         
             InitCore();
         }
@@ -48,6 +58,26 @@ namespace Dorrevia.MiniScada.WinUI
             // theme name has changed since then.
             ThemeResourcesUpdater.UpdateResources();
             _bootstrapper.Run();
+
+            // Run returns once the shell is shown; it is the main window only when the core data
+            // loaded and the services were registered.
+            if (MainWindow is Shell)
+            {
+                _appExceptionHandler.DialogService = _bootstrapper.ServiceLocator.GetService<IDialogService>();
+            }
+	    }
+
+	    /// <summary>
+	    /// The handler logs the exception and informs the user; the program then goes on.
+	    /// </summary>
+	    private void App_DispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
+	    {
+	        EventHandler<AppExceptionEventArgs> handler = ExceptionRaised;
+	        if (handler != null)
+	        {
+	            handler(this, new AppExceptionEventArgs(e.Exception));
+	            e.Handled = true;
+	        }
 	    }
 
 	    protected override void OnExit(ExitEventArgs e)

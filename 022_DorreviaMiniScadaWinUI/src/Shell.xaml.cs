@@ -343,6 +343,17 @@ namespace Dorrevia.MiniScada.WinUI
             // available.
             hwndTarget.RenderMode = RenderMode.Default;
         }
+
+        /// <summary>
+        /// Tells the view model the type of the selected ribbon tab, attached when the tab was added.
+        /// </summary>
+        private void Ribbon_RibbonTabItemSelected(object sender, RibbonTabItemSelectedEventArgs e)
+        {
+            if (this.ViewModel != null && e.NewSelectedRibbonTabItem != null)
+            {
+                this.ViewModel.ActiveRibbonTabType = Shell.GetRibbonTabType(e.NewSelectedRibbonTabItem);
+            }
+        }
         #endregion
         #endregion
 

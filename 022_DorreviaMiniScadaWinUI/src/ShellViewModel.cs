@@ -19,7 +19,7 @@ namespace Dorrevia.MiniScada.WinUI
     /// ribbon and quick access toolbar state. Most members depend on services that are only
     /// resolved in Initialize.
     /// </summary>
-    public class ShellViewModel : ViewModelBase
+    public class ShellViewModel : Utilities.ViewModelBase
     {
         /// <summary>
         /// Set by the constructor, so it points at the most recently constructed instance and is
@@ -403,8 +403,8 @@ namespace Dorrevia.MiniScada.WinUI
 
         private void OnActiveRibbonTabChanged()
         {
-            // Every tab other than Application maps to the valve configurator view.
-            ActiveMainViewType = ActiveRibbonTabType == RibbonTabType.Application ? MainViewType.Application : MainViewType.ValveConfigurator;
+            // Every tab other than Applications maps to the firmware update view.
+            ActiveMainViewType = ActiveRibbonTabType == RibbonTabType.Applications ? MainViewType.Applications : MainViewType.FirmwareUpdate;
         }
 
         private void UpdateTitle()
