@@ -12,7 +12,7 @@ using Xunit;
 namespace Dorrevia.MiniScada.Protocol.BACnet.Tests
 {
     /// <summary>
-    /// The BACnet protocols as DeviceService creates them, with a small property definitions file.
+    /// The BACnet protocols as DeviceService creates them, with the property definitions file shipped with part 018.
     /// </summary>
     public class ProtocolTests
     {
@@ -58,13 +58,14 @@ namespace Dorrevia.MiniScada.Protocol.BACnet.Tests
             using (var protocol = new VirtualProtocol(99, 1, 30, 1000, Definitions()))
             {
                 var device = Search(protocol).Single();
-                var mode = Property(device, 3);
+                // Actuator Mode, T1 and T1 Unit of the Energy model in the shipped definitions.
+                var mode = Property(device, 50110);
 
                 mode.FromString("7");
                 device.Refresh();
 
-                Assert.InRange((float)Property(device, 1).Value, 0f, 50f);
-                Assert.Equal((uint)BacnetUnitsId.UNITS_DEGREES_CELSIUS, Property(device, 2).Value);
+                Assert.InRange((float)Property(device, 50010).Value, 0f, 50f);
+                Assert.Equal((uint)BacnetUnitsId.UNITS_DEGREES_CELSIUS, Property(device, 50011).Value);
                 Assert.Equal(7u, mode.Value);
             }
         }
@@ -76,7 +77,9 @@ namespace Dorrevia.MiniScada.Protocol.BACnet.Tests
             {
                 var device = Search(protocol).Single();
 
-                Assert.Equal(new Dictionary<string, bool> { { "AH", false }, { "AHH", false } }, device.GetAlarms());
+                var names = new[] { "AH", "AHH", "AL", "T1", "AVH", "AVHH", "AVL", "BH1", "BH2", "B1", "T2", "23", "24" };
+
+                Assert.Equal(names.ToDictionary(n => "Alarm " + n, n => false), device.GetAlarms());
                 Assert.False(device.HasAlarm);
             }
         }

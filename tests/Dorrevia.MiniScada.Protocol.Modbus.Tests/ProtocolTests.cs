@@ -12,7 +12,7 @@ using Xunit;
 namespace Dorrevia.MiniScada.Protocol.Modbus.Tests
 {
     /// <summary>
-    /// The Modbus protocols as DeviceService creates them, with a small property definitions file.
+    /// The Modbus protocols as DeviceService creates them, with the property definitions file shipped with part 018.
     /// </summary>
     public class ProtocolTests
     {
@@ -30,10 +30,10 @@ namespace Dorrevia.MiniScada.Protocol.Modbus.Tests
         }
 
         [Theory]
-        [InlineData(99, "Virtual device Energ", "Energy", "4.10", true)]
-        [InlineData(100, "Virtual device Mediu", "Medium", "1.00", false)]
-        [InlineData(101, "Virtual device Large", "Large", "0.20", false)]
-        public void SearchOnVirtualGateFindsTheDevicesOfItsAddressRange(int gate, string name, string model, string version, bool energyCounter)
+        [InlineData(99, "Virtual device Energ", "Energy", "4.10")]
+        [InlineData(100, "Virtual device Mediu", "Medium", "1.00")]
+        [InlineData(101, "Virtual device Large", "Large", "0.20")]
+        public void SearchOnVirtualGateFindsTheDevicesOfItsAddressRange(int gate, string name, string model, string version)
         {
             using (var protocol = new VirtualProtocol(gate, 3, 5, 30, 1000, Definitions()))
             {
@@ -44,7 +44,8 @@ namespace Dorrevia.MiniScada.Protocol.Modbus.Tests
                 Assert.Equal(name, devices[0].Name);
                 Assert.All(devices, d => Assert.Equal(model, d.Model));
                 Assert.All(devices, d => Assert.Equal(version, d.Version));
-                Assert.Equal(energyCounter, devices[0].Properties.Any(p => p.Address == 33290));
+                // 33034 holds the register of every model and one point per model: only the device's own joins it.
+                Assert.Equal(2, devices[0].Properties.Count(p => p.Address == 33034));
             }
         }
 
@@ -56,14 +57,14 @@ namespace Dorrevia.MiniScada.Protocol.Modbus.Tests
                 var device = Search(protocol).Single();
 
                 Assert.Equal(1.0, device.GetProperty<double>(NovoConProperty.ActualFlowRate, true));
-                Assert.Equal(NovoConUnit.LitersperHour, device.GetProperty<NovoConUnit>(NovoConProperty.FlowRateSetpointUnitId, true));
+                Assert.Equal(NovoConUnit.Percent, device.GetProperty<NovoConUnit>(NovoConProperty.FlowRateSetpointUnitId, true));
 
-                ((IWrite)device.Properties.Single(p => p.Address == 32803)).FromString("5");
+                ((IWrite)device.Properties.Single(p => p.Address == 32803)).FromString("3");
                 Assert.True(device.SetProperty(NovoConProperty.HeatingDesignFlow, 123.5));
                 Assert.True(device.SetProperty(NovoConProperty.DeviceName, "Valve 7"));
                 Assert.True(device.SetProperty(NovoConProperty.FlowRateSetpointUnitId, NovoConUnit.GPM));
 
-                Assert.Equal(5, device.GetProperty<int>(NovoConProperty.ActuatorSpeed, true));
+                Assert.Equal(3, device.GetProperty<int>(NovoConProperty.ActuatorSpeed, true));
                 Assert.Equal(123.5, device.GetProperty<double>(NovoConProperty.HeatingDesignFlow, true));
                 Assert.Equal("Valve 7", device.GetProperty<string>(NovoConProperty.DeviceName, true));
                 Assert.Equal(NovoConUnit.GPM, device.GetProperty<NovoConUnit>(NovoConProperty.FlowRateSetpointUnitId, true));
@@ -80,8 +81,10 @@ namespace Dorrevia.MiniScada.Protocol.Modbus.Tests
                 var device = Search(protocol).Single();
                 protocol.WriteSingleRegister(1, 33536, 0x0004);
 
+                var names = new[] { "AH", "AHH", "AL", "T1", "AVH", "AVHH", "AVL", "BH1", "BH2", "B1", "B2", "BL1", "T2", "23", "24", "25" };
+
                 Assert.True(device.RefreshAlarms());
-                Assert.Equal(new Dictionary<string, bool> { { "Alarm A", false }, { "Alarm C", true } }, device.GetAlarms());
+                Assert.Equal(names.ToDictionary(n => "Alarm " + n, n => n == "AL"), device.GetAlarms());
                 Assert.True(device.HasAlarm);
             }
         }
