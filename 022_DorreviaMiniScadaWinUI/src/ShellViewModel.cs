@@ -47,6 +47,7 @@ namespace Dorrevia.MiniScada.WinUI
 
         private ViewModelCommand _exitCommand;
         private ViewModelCommand _showOptionsCommand;
+        private ViewModelCommand _aboutCommand;
 
         private readonly Notification _qatRefreshRequested = new Notification();
 
@@ -333,6 +334,14 @@ namespace Dorrevia.MiniScada.WinUI
             }
         }
 
+        public ICommand AboutCommand
+        {
+            get
+            {
+                return _aboutCommand;
+            }
+        }
+
         #endregion
 
 
@@ -388,6 +397,7 @@ namespace Dorrevia.MiniScada.WinUI
         {
             _exitCommand = new ViewModelCommand() { Action = Exit };
             _showOptionsCommand = new ViewModelCommand() { Action = ShowOptions };
+            _aboutCommand = new ViewModelCommand() { Action = () => _dialogService.ShowAboutDialog() };
         }
 
         private void Exit()
