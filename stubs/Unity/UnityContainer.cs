@@ -63,8 +63,7 @@ namespace Microsoft.Practices.Unity
     }
 
     /// <summary>
-    /// The container: a registration without a factory builds its type with the public parameterless
-    /// constructor.
+    /// The container: each registration is built by its injection factory.
     /// </summary>
     public class UnityContainer : IUnityContainer
     {
@@ -73,8 +72,7 @@ namespace Microsoft.Practices.Unity
 
         public IUnityContainer RegisterType<TFrom, TTo>(string name, LifetimeManager lifetimeManager, params InjectionMember[] injectionMembers) where TTo : TFrom
         {
-            var factory = (injectionMembers ?? new InjectionMember[0]).OfType<InjectionFactory>().Select(member => member.FactoryFunc).LastOrDefault()
-                ?? (container => Activator.CreateInstance(typeof(TTo)));
+            var factory = injectionMembers.OfType<InjectionFactory>().Last().FactoryFunc;
 
             // A later registration under the same name replaces the earlier one.
             _registrations[Tuple.Create(typeof(TFrom), name)] = factory;

@@ -13,11 +13,6 @@ namespace Cynevex.Framework.Core.Enumerations
     public enum EntityPropertyMappingOptions
     {
         /// <summary>
-        /// Not mapped.
-        /// </summary>
-        None = 0,
-
-        /// <summary>
         /// Loaded from the data.
         /// </summary>
         Load = 1,

@@ -14,11 +14,6 @@ namespace Cynevex.Framework.Core.Enumerations
     public enum FnPermissionFlags
     {
         /// <summary>
-        /// No flag.
-        /// </summary>
-        None = 0,
-
-        /// <summary>
         /// The role is denied the functionality, whatever other roles allow.
         /// </summary>
         Deny = SecurityObjectFlags.Deny

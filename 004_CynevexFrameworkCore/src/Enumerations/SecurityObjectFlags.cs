@@ -13,11 +13,6 @@ namespace Cynevex.Framework.Core.Enumerations
     public enum SecurityObjectFlags
     {
         /// <summary>
-        /// No bit set.
-        /// </summary>
-        None = 0,
-
-        /// <summary>
         /// Calls of a function are written to the activity log.
         /// </summary>
         Function = 4,

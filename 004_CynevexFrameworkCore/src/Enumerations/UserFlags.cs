@@ -13,11 +13,6 @@ namespace Cynevex.Framework.Core.Enumerations
     public enum UserFlags
     {
         /// <summary>
-        /// No flag.
-        /// </summary>
-        None = 0,
-
-        /// <summary>
         /// The user administers the application and gets every functionality.
         /// </summary>
         Administrator = 1,

@@ -23,11 +23,6 @@ namespace Cynevex.Framework.Core.Interfaces
         IDbTransaction BeginTransaction();
 
         /// <summary>
-        /// Begins a transaction with the specified isolation level.
-        /// </summary>
-        IDbTransaction BeginTransaction(IsolationLevel isolationLevel);
-
-        /// <summary>
         /// Commits the transaction.
         /// </summary>
         bool CommitTransaction(ref IDbTransaction transaction);

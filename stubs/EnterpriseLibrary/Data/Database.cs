@@ -15,6 +15,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data
     /// </summary>
     public abstract class Database
     {
+        private readonly string _connectionString;
         private readonly DbProviderFactory _dbProviderFactory;
 
         protected Database(string connectionString, DbProviderFactory dbProviderFactory)
@@ -24,19 +25,17 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data
                 throw new ArgumentNullException("dbProviderFactory");
             }
 
-            ConnectionString = connectionString;
+            _connectionString = connectionString;
             _dbProviderFactory = dbProviderFactory;
         }
-
-        public string ConnectionString { get; private set; }
 
         /// <summary>
         /// A new, closed connection to the database.
         /// </summary>
-        public DbConnection CreateConnection()
+        private DbConnection CreateConnection()
         {
             var connection = _dbProviderFactory.CreateConnection();
-            connection.ConnectionString = ConnectionString;
+            connection.ConnectionString = _connectionString;
             return connection;
         }
 

@@ -13,7 +13,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging
     using System.Text;
     using Microsoft.Practices.EnterpriseLibrary.Logging.Configuration;
 
-    public class LogWriter : IDisposable
+    public class LogWriter
     {
         private static readonly object _fileLock = new object();
         private readonly LoggingSettings _settings;
@@ -62,10 +62,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging
 
                 listener(text);
             }
-        }
-
-        public void Dispose()
-        {
         }
 
         private static Action<string> CreateListener(ListenerData data)

@@ -153,7 +153,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.PolicyInjection
         public object this[int index]
         {
             get { return _values[index]; }
-            set { _values[index] = value; }
         }
 
         public ParameterInfo GetParameterInfo(int index)

@@ -28,7 +28,7 @@ namespace Microsoft.Practices.Unity.InterceptionExtension
         /// <summary>
         /// Position in the pipeline: lower runs first (outside); 0 runs after every ordered handler.
         /// </summary>
-        int Order { get; set; }
+        int Order { get; }
     }
 
     /// <summary>
@@ -70,7 +70,7 @@ namespace Microsoft.Practices.Unity.InterceptionExtension
     /// </summary>
     public interface IMethodReturn
     {
-        object ReturnValue { get; set; }
+        object ReturnValue { get; }
 
         /// <summary>
         /// The exception the call ends with; null when it returns normally.
@@ -85,7 +85,7 @@ namespace Microsoft.Practices.Unity.InterceptionExtension
     {
         int Count { get; }
 
-        object this[int index] { get; set; }
+        object this[int index] { get; }
 
         ParameterInfo GetParameterInfo(int index);
     }

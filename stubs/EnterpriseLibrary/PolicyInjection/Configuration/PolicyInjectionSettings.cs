@@ -119,11 +119,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.PolicyInjection.Configuration
     {
         private readonly NameValueCollection _attributes = new NameValueCollection();
 
-        public NameValueCollection Attributes
-        {
-            get { return _attributes; }
-        }
-
         public IMatchingRule CreateMatchingRule()
         {
             return (IMatchingRule)Activator.CreateInstance(Type, _attributes);
