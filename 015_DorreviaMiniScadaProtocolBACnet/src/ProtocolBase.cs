@@ -81,9 +81,6 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             }
             catch (Exception e)
             {
-                // A connection that failed to open is not kept, so the protocol does not count as
-                // active.
-                _bacnet_client = null;
                 throw new Exception(string.Format("Error while opening connection on port {0}. Message: {1}", _portName, e.Message), e);
             }
         }

@@ -63,10 +63,6 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
         /// </summary>
         private Dictionary<BacnetObjectId, VirtualValue> _values = null;
         /// <summary>
-        /// Refreshes the alarms of the found devices in turn
-        /// </summary>
-        private readonly DeviceRefresher _refresh;
-        /// <summary>
         /// Number of received devices
         /// </summary>
         private int received = 0;
@@ -169,8 +165,6 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             // set here before any read reaches it.
             InitializeUnits();
             InitializeValues();
-
-            _refresh = new DeviceRefresher(alarmRefresSleepMs) { OnDeviceRefresh = DeviceRefreshed };
         }
         /// <summary>
         /// Open communicatio
@@ -267,14 +261,12 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
         /// </summary>
         public void StartRefreshingDevices()
         {
-            _refresh.StartRefresh();
         }
         /// <summary>
         /// Stop device refreshing
         /// </summary>
         public void StopRefreshingDevices()
         {
-            _refresh.StopRefresh();
         }
         /// <summary>
         /// Subscribe COV event
@@ -298,7 +290,6 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
         /// </summary>
         public void Dispose()
         {
-            _refresh.Dispose();
         }
         /// <summary>
         /// Read all properties
@@ -439,13 +430,6 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
         {
             if (PropertyChanged != null)
                 PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
-        }
-        /// <summary>
-        /// Passes the refresher's event on to OnDeviceRefresh
-        /// </summary>
-        private void DeviceRefreshed(object sender, DeviceRefreshEventArgs e)
-        {
-            OnDeviceRefresh?.Invoke(sender, e);
         }
         #region Random on Iam
         /// <summary>
@@ -612,7 +596,6 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             // again.
             _receivedDevices = new List<IBACnetDevice>();
             _sendDevice = newDevice;
-            _refresh.Clear();
 
             ushort _min = 0;
             ushort _max = MaxAddress;
@@ -648,7 +631,6 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
                         $"Reading BACnet Device Object for device with serial {device.DeviceId} and address {device.Address}... {deviceIndex}/{_receivedDevices.Count}");
 
                     device.DeviceObject = await ReadDeviceProperties(device.Address, device.DeviceId);
-                    _refresh.AddDevice(device);
                     _sendDevice.Report(device);
                     // Example: 4 devices found, after the second one progress is 0.1 + 0.9 * 2/4 = 0.55.
                     progress.Report(0.1 + 0.9 * ((double)deviceIndex / _receivedDevices.Count));

@@ -2,7 +2,6 @@ namespace Dorrevia.MiniScada.WinUI
 {
     using System;
     using System.Windows;
-    using Entities.BusinessLogic;
     using Utilities.Logging;
     using Common.Interfaces.Services;
 

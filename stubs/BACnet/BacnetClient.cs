@@ -454,8 +454,8 @@ namespace System.IO.BACnet
         }
 
         /// <summary>
-        /// Reads the numbered parts of an event notification and passes over the time stamp,
-        /// message text and event values.
+        /// Reads the object ids, notify type and states of an event notification and passes over
+        /// its other parts.
         /// </summary>
         private static BacnetEventNotificationData ReadEventNotification(ASN1.Reader reader)
         {
@@ -471,12 +471,8 @@ namespace System.IO.BACnet
                 var value = reader.ReadContextUnsigned(tag.Number);
                 switch (tag.Number)
                 {
-                    case 0: data.processIdentifier = value; break;
                     case 1: data.initiatingObjectIdentifier = new BacnetObjectId((BacnetObjectTypes)(value >> 22), value & 0x3FFFFF); break;
                     case 2: data.eventObjectIdentifier = new BacnetObjectId((BacnetObjectTypes)(value >> 22), value & 0x3FFFFF); break;
-                    case 4: data.notificationClass = value; break;
-                    case 5: data.priority = (byte)value; break;
-                    case 6: data.eventType = value; break;
                     case 8: data.notifyType = (BacnetNotifyTypes)value; break;
                     case 10: data.fromState = (BacnetEventStates)value; break;
                     case 11: data.toState = (BacnetEventStates)value; break;

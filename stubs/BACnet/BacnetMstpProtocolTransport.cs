@@ -47,20 +47,19 @@ namespace System.IO.BACnet
         private Thread _reader;
         private volatile bool _running;
 
+        /// <summary>
+        /// maxMaster and maxInfoFrames steer token passing, which the stand-in does not take part in.
+        /// </summary>
         public BacnetMstpProtocolTransport(string portName, int baudRate, byte sourceAddress, byte maxMaster, byte maxInfoFrames)
         {
             _portName = portName;
             _baudRate = baudRate;
             SourceAddress = sourceAddress;
-            MaxMaster = maxMaster;
-            MaxInfoFrames = maxInfoFrames;
         }
 
         public event MessageRecievedHandler MessageRecieved;
 
-        public byte SourceAddress { get; }
-        public byte MaxMaster { get; }
-        public byte MaxInfoFrames { get; }
+        private byte SourceAddress { get; }
         public int MaxBufferLength => 480;
 
         /// <summary>

@@ -281,11 +281,6 @@ namespace System.IO.BACnet
             this.confirmed = confirmed;
             this.transitions = transitions;
         }
-
-        public override string ToString()
-        {
-            return (adr != null ? adr.ToString() : id.ToString()) + " " + processIdentifier;
-        }
     }
 
     /// <summary>
@@ -293,12 +288,8 @@ namespace System.IO.BACnet
     /// </summary>
     public class BacnetEventNotificationData
     {
-        public uint processIdentifier;
         public BacnetObjectId initiatingObjectIdentifier;
         public BacnetObjectId eventObjectIdentifier;
-        public uint notificationClass;
-        public byte priority;
-        public uint eventType;
         public BacnetNotifyTypes notifyType;
         public BacnetEventStates fromState;
         public BacnetEventStates toState;

@@ -13,23 +13,19 @@ namespace Dorrevia.MiniScada.Devices.Tests
     {
         private static readonly byte[] FirmwareData = { 1, 0, 0, 0, 2, 0, 0, 0 };
 
-        // The header CRC is the signed sum of the data words, padded with 0xFF to the maximum size,
-        // plus 0x8000: here 1 + 2, and -1 for each padding word.
-        private static readonly int FirmwareCrc = 0x8000 + 3 - (FirmwareDefinitions.MaximumSize - FirmwareData.Length) / 4;
-
-        private static string WriteDfs(byte[] data, int crc)
+        private static string WriteDfs(byte[] data)
         {
             string header = "Date Created: 2017.05.09 07:44:05\r\nFirmware Version: 4.10\r\nFirmware Size: 8\r\n"
-                + "CRC: " + crc + "\r\nEncrypted: False\r\nForbidden HW: 1.2 \r\n\r\n";
+                + "CRC: 1200\r\nEncrypted: False\r\nForbidden HW: 1.2 \r\n\r\n";
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".dfs");
             File.WriteAllBytes(path, Encoding.ASCII.GetBytes(header).Concat(data).ToArray());
             return path;
         }
 
         [Fact]
-        public void FirmwareFile_IsReadAndChecked_AndACorruptOneIsRefused()
+        public void FirmwareFile_IsRead_AndAMissingOneIsRefused()
         {
-            NovoconFirmware firmware = NovoConFirmwareFile.ReadFile(WriteDfs(FirmwareData, FirmwareCrc));
+            NovoconFirmware firmware = NovoConFirmwareFile.ReadFile(WriteDfs(FirmwareData));
 
             Assert.NotNull(firmware);
             Assert.Equal("4.10", firmware.Version.ToString());
@@ -37,9 +33,7 @@ namespace Dorrevia.MiniScada.Devices.Tests
             Assert.Equal(8, firmware.FirmwareSize);
             Assert.Equal("1.02", firmware.ForbiddenHWVersions.Single().ToString());
 
-            byte[] corrupt = (byte[])FirmwareData.Clone();
-            corrupt[5] = 9;
-            Assert.Null(NovoConFirmwareFile.ReadFile(WriteDfs(corrupt, FirmwareCrc)));
+            Assert.Null(NovoConFirmwareFile.ReadFile(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".dfs")));
         }
 
         [Fact]

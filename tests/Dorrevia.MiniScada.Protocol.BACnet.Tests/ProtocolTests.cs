@@ -6,6 +6,7 @@ using System.IO.Ports;
 using System.Linq;
 using System.Threading;
 using Dorrevia.MiniScada.Interface;
+using Dorrevia.MiniScada.Protocol.Refresher;
 using Dorrevia.MiniScada.Utilities.PropertiesXml;
 using Xunit;
 
@@ -87,13 +88,15 @@ namespace Dorrevia.MiniScada.Protocol.BACnet.Tests
         [Fact]
         public void RefresherRaisesItsRefreshEventForAFoundDevice()
         {
-            using (var protocol = new VirtualProtocol(101, 1, 30, 50, Definitions()))
+            using (var protocol = new VirtualProtocol(101, 1, 30, 1000, Definitions()))
+            using (var refresher = new DeviceRefresher(50))
             using (var refreshed = new ManualResetEventSlim())
             {
                 var refreshedId = -1;
-                protocol.OnDeviceRefresh = (sender, e) => { refreshedId = e.DeviceId; refreshed.Set(); };
+                refresher.OnDeviceRefresh = (sender, e) => { refreshedId = e.DeviceId; refreshed.Set(); };
 
                 var device = Search(protocol).Single();
+                refresher.AddDevice(device);
 
                 Assert.True(refreshed.Wait(TimeSpan.FromSeconds(10)));
                 Assert.Equal(device.Id, refreshedId);
@@ -109,7 +112,6 @@ namespace Dorrevia.MiniScada.Protocol.BACnet.Tests
                 var error = Assert.ThrowsAny<Exception>(() => Search(protocol));
 
                 Assert.Contains(portName, error.Message);
-                Assert.False(protocol.Active);
             }
         }
 

@@ -6,8 +6,6 @@ namespace Dorrevia.MiniScada.WinUI.Common
     /// </summary>
     public interface IService
     {
-        bool IsInitialized { get; }
-
         void SetDependencies(IServiceLocator serviceLocator);
 
         void Initialize();

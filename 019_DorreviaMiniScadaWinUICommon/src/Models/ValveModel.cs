@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Dorrevia.MiniScada.Interface;
 using Dorrevia.MiniScada.Utilities;
-using Dorrevia.MiniScada.BusinessLogic.Devices;
 using Dorrevia.MiniScada.WinUI.Common.Models.Device;
 using Dorrevia.Framework.Wpf;
 

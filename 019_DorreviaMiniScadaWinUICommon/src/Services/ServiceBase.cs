@@ -8,7 +8,7 @@ namespace Dorrevia.MiniScada.WinUI.Common.Services
     /// </summary>
     public abstract class ServiceBase : IService, IDisposable
     {
-        #region Properties - Implementation of IService
+        #region Properties
 
         public abstract bool IsInitialized { get; }
 

@@ -115,7 +115,7 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main.MainViews
         }
 
         /// <summary>
-        /// A file that cannot be read or fails its check leaves the firmware unset.
+        /// A file that cannot be read leaves the firmware unset.
         /// </summary>
         private void LoadFirmware()
         {

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Infragistics.Windows.Ribbon;
 using Infragistics.Windows.Ribbon.Events;
 using Infragistics.Windows.DataPresenter;
-using Infragistics.Windows.Editors.Events;
 using System.Timers;
 using System.Windows.Threading;
 using Dorrevia.MiniScada.WinUI.Common;

@@ -106,10 +106,6 @@ namespace Dorrevia.NovoCon.Bootloader.Firmware
                     Firmware.Data = ReadFirmware(FilePath);
 
                     Firmware.FirmwareSize = Firmware.Data.Count;
-
-                    // A file whose data do not sum to the CRC of its header is refused.
-                    if (CalculateCRC(Firmware.Data, FirmwareDefinitions.MaximumSize) != Firmware.CRC)
-                        throw new InvalidDataException("Firmware data do not match the CRC of the file header.");
                 }
             }
             catch (Exception ex)

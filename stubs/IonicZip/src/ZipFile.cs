@@ -59,7 +59,7 @@ namespace Ionic.Utils.Zip
     /// </summary>
     public class ZipEntry
     {
-        public ZipEntry(string fileName)
+        internal ZipEntry(string fileName)
         {
             FileName = fileName;
         }

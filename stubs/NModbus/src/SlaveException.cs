@@ -12,14 +12,8 @@ namespace Modbus
         public SlaveException(byte functionCode, byte slaveExceptionCode)
             : base(string.Format("Slave exception, function code {0}, exception code {1}.", functionCode, slaveExceptionCode))
         {
-            FunctionCode = functionCode;
             SlaveExceptionCode = slaveExceptionCode;
         }
-
-        /// <summary>
-        /// The function code of the request, without the exception bit.
-        /// </summary>
-        public byte FunctionCode { get; }
 
         /// <summary>
         /// 1 illegal function, 2 illegal data address, 3 illegal data value, 4 slave device failure,

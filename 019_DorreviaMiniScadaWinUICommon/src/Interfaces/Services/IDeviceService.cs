@@ -18,15 +18,15 @@ namespace Dorrevia.MiniScada.WinUI.Common.Interfaces.Services
     {
         #region Properties
 
-        string Description { get; set; }
+        string Description { get; }
 
-        bool LastOperationStatus { get; set; }
+        bool LastOperationStatus { get; }
 
-        int DeviceCountRange { get; set; }
+        int DeviceCountRange { get; }
 
-        int SearchedPorts { get; set; }
+        int SearchedPorts { get; }
 
-        int CurrentDevicesCount { get; set; }
+        int CurrentDevicesCount { get; }
 
         ValveModel Valves { get; }
 
@@ -40,10 +40,6 @@ namespace Dorrevia.MiniScada.WinUI.Common.Interfaces.Services
 
         Task<bool> ImportSettingsAsync(string settingsName, bool importChecked);
 
-        bool ExportSettings(string settingsName, bool exportChecked);
-
-        bool ImportSettings(string settingsName, bool importChecked);
-
         IList<string> GetSettings();
 
         INovoConConfigurationFile LoadNovoConConfigurationFile(string fileName, AssignKey assignKey);
@@ -54,17 +50,11 @@ namespace Dorrevia.MiniScada.WinUI.Common.Interfaces.Services
 
         Task<ICollection<INovoConConfiguration>> ExportCSVConfigurationAsync(string fileName);
 
-        bool UpgradeFirmware(NovoconFirmware firmware, ObservableCollection<IBootloaderDevice> devices, bool broadcast);
-
         Task<bool> UpgradeFirmwareAsync(NovoconFirmware firmware, ObservableCollection<IBootloaderDevice> devices, bool broadcast);
 
         #endregion
 
         #region Device commands
-
-        void SetValveTypeForCheckedDevices(int valveTypeId);
-
-        bool SetValveTypeForSelectedDevice(int valveTypeId);
 
         void SetActuatorSpeedForCheckedDevices(int actuatorSpeedId);
 
@@ -100,17 +90,9 @@ namespace Dorrevia.MiniScada.WinUI.Common.Interfaces.Services
 
         #region Notifications
 
-        INotification<DataTransferArgumetnsEventArgs> ImportCSVConfigurationStarted { get; }
-
-        INotification<DataTransferArgumetnsEventArgs> ImportCSVConfigurationEnded { get; }
-
         INotification<double> ImportCSVConfigurationProgressChanged { get; }
 
         INotification<string> ImportCSVConfigurationContentChanged { get; }
-
-        INotification<DataTransferArgumetnsEventArgs> FirmwareUpgradeStarted { get; }
-
-        INotification<DataTransferArgumetnsEventArgs> FirmwareUpgradeEnded { get; }
 
         INotification<double> FirmwareUpgradeProgressChanged { get; }
 
@@ -127,8 +109,6 @@ namespace Dorrevia.MiniScada.WinUI.Common.Interfaces.Services
         INotification<DataTransferArgumetnsEventArgs> DataTransferStarted { get; }
 
         INotification<int> DataTransferProgressChanged { get; }
-
-        INotification<IDevice> NewReceivedDevice { get; }
 
         INotification<int> DataTransferModbusChanged { get; }
 

@@ -4,21 +4,11 @@ namespace Dorrevia.MiniScada.WinUI.Common.Interfaces.Services
     using Dorrevia.MiniScada.Interface;
 
     /// <summary>
-    /// The application options: program language, company details and bus connection settings.
+    /// The application options: program language and bus connection settings.
     /// </summary>
     public interface IGeneralOptionsModel
     {
         LanguageCodeListEntity ProgramLanguage { get; set; }
-
-        string CompanyName { get; set; }
-
-        string CompanyAddress { get; set; }
-
-        string CompanyContact { get; set; }
-
-        string CompanyPhone { get; set; }
-
-        string CompanyMail { get; set; }
 
         bool HideConnectionDialog { get; set; }
 
@@ -36,16 +26,8 @@ namespace Dorrevia.MiniScada.WinUI.Common.Interfaces.Services
 
         int SourceAddress { get; set; }
 
-        int Timeout { get; set; }
-
         CommunicationProtocol Protocol { get; set; }
 
         INotification ProgramLanguageChanged { get; }
-
-        INotification ThemeChanged { get; }
-
-        void LoadData();
-
-        void SaveData();
     }
 }

@@ -4,13 +4,10 @@
 // item matches, the typed text; setting Value selects the equal item (or shows it as the text).
 namespace Infragistics.Windows.Editors
 {
-    using System;
     using System.Collections.Specialized;
     using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
-
-    using Infragistics.Windows.Editors.Events;
 
     /// <summary>
     /// A combo box editor with a Value.
@@ -21,11 +18,6 @@ namespace Infragistics.Windows.Editors
             DependencyProperty.Register("Value", typeof(object), typeof(XamComboEditor), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
 
         private bool _syncing;
-
-        /// <summary>
-        /// Raised when Value changes.
-        /// </summary>
-        public event EventHandler<EditorValueChangedEventArgs> ValueChanged;
 
         public object Value
         {
@@ -62,14 +54,7 @@ namespace Infragistics.Windows.Editors
 
         private static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            XamComboEditor editor = (XamComboEditor)d;
-            editor.ShowValue();
-
-            EventHandler<EditorValueChangedEventArgs> handler = editor.ValueChanged;
-            if (handler != null)
-            {
-                handler(editor, new EditorValueChangedEventArgs(e.OldValue, e.NewValue));
-            }
+            ((XamComboEditor)d).ShowValue();
         }
 
         private void ShowValue()

@@ -106,8 +106,7 @@ namespace Infragistics.Windows.Ribbon
             EventHandler<RibbonTabItemSelectedEventArgs> handler = this.RibbonTabItemSelected;
             if (handler != null)
             {
-                RibbonTabItem previous = e.RemovedItems.Count > 0 ? e.RemovedItems[0] as RibbonTabItem : null;
-                handler(this, new RibbonTabItemSelectedEventArgs(this.SelectedItem as RibbonTabItem, previous));
+                handler(this, new RibbonTabItemSelectedEventArgs(this.SelectedItem as RibbonTabItem));
             }
         }
 

@@ -9,14 +9,11 @@ namespace Infragistics.Windows.Ribbon.Events
     /// </summary>
     public class RibbonTabItemSelectedEventArgs : EventArgs
     {
-        public RibbonTabItemSelectedEventArgs(RibbonTabItem newSelectedRibbonTabItem, RibbonTabItem previousSelectedRibbonTabItem)
+        public RibbonTabItemSelectedEventArgs(RibbonTabItem newSelectedRibbonTabItem)
         {
             this.NewSelectedRibbonTabItem = newSelectedRibbonTabItem;
-            this.PreviousSelectedRibbonTabItem = previousSelectedRibbonTabItem;
         }
 
         public RibbonTabItem NewSelectedRibbonTabItem { get; private set; }
-
-        public RibbonTabItem PreviousSelectedRibbonTabItem { get; private set; }
     }
 }
