@@ -41,7 +41,7 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main
             energyViewModel.Initialize();
             ViewPartsManager.EnergyView = new EnergyView { ViewModel = energyViewModel };
 
-            ConfigurationViewModel configurationViewModel = new ConfigurationViewModel(ServiceLocator);
+            ConfigurationViewModel configurationViewModel = new ConfigurationViewModel(ServiceLocator, measurementViewModel);
             configurationViewModel.Initialize();
             ViewPartsManager.ConfigurationView = new ConfigurationView { ViewModel = configurationViewModel };
 

@@ -8,8 +8,6 @@ using Dorrevia.Framework.Wpf;
 using Dorrevia.MiniScada.WinUI.Common;
 using Dorrevia.MiniScada.WinUI.Common.Interfaces.Services;
 using Dorrevia.MiniScada.WinUI.Common.Models;
-using DeviceApplicationMode = Dorrevia.MiniScada.Interface.ApplicationMode;
-using SelectedApplicationMode = Dorrevia.MiniScada.WinUI.Common.Interfaces.ApplicationMode;
 
 #endregion
 
@@ -27,14 +25,20 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main.MainViews
         private IDeviceService _deviceService;
         private IDialogService _dialogService;
         private ValveModel _valveModel;
+        private readonly MeasurementViewModel _measurement;
 
         #endregion
 
         #region Constructors
 
-        public ConfigurationViewModel(IServiceLocator serviceLocator)
+        /// <summary>
+        /// The application mode is written through the operation tab's view model, so that both
+        /// tabs store the same number for a mode.
+        /// </summary>
+        internal ConfigurationViewModel(IServiceLocator serviceLocator, MeasurementViewModel measurement)
             : base(serviceLocator)
         {
+            _measurement = measurement;
             WarmResetCommand = new AwaitableDelegateCommand(() => Reset(false));
             ColdResetCommand = new AwaitableDelegateCommand(() => Reset(true));
         }
@@ -114,38 +118,38 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main.MainViews
 
         public bool ApplicationModeAnalog
         {
-            get { return IsApplicationMode(SelectedApplicationMode.Analog); }
-            set { SetApplicationMode(SelectedApplicationMode.Analog, value); }
+            get { return _measurement.ApplicationModeAnalog; }
+            set { _measurement.ApplicationModeAnalog = value; Refresh(); }
         }
 
         public bool ApplicationModeDigital
         {
-            get { return IsApplicationMode(SelectedApplicationMode.DigitalHeatingShutOff); }
-            set { SetApplicationMode(SelectedApplicationMode.DigitalHeatingShutOff, value); }
+            get { return _measurement.ApplicationModeDigital; }
+            set { _measurement.ApplicationModeDigital = value; Refresh(); }
         }
 
         public bool ApplicationModeCO6
         {
-            get { return IsApplicationMode(SelectedApplicationMode.DigitalCO6); }
-            set { SetApplicationMode(SelectedApplicationMode.DigitalCO6, value); }
+            get { return _measurement.ApplicationModeCO6; }
+            set { _measurement.ApplicationModeCO6 = value; Refresh(); }
         }
 
         public bool ApplicationModeInvertedCO6
         {
-            get { return IsApplicationMode(SelectedApplicationMode.InvertedDigitalCO6); }
-            set { SetApplicationMode(SelectedApplicationMode.InvertedDigitalCO6, value); }
+            get { return _measurement.ApplicationModeInvertedCO6; }
+            set { _measurement.ApplicationModeInvertedCO6 = value; Refresh(); }
         }
 
         public bool ApplicationModeAnalogCO6
         {
-            get { return IsApplicationMode(SelectedApplicationMode.AnalogControlCO6); }
-            set { SetApplicationMode(SelectedApplicationMode.AnalogControlCO6, value); }
+            get { return _measurement.ApplicationModeAnalogCO6; }
+            set { _measurement.ApplicationModeAnalogCO6 = value; Refresh(); }
         }
 
         public bool ApplicationModeInvertedAnalogCO6
         {
-            get { return IsApplicationMode(SelectedApplicationMode.InvertedAnalogControlCO6); }
-            set { SetApplicationMode(SelectedApplicationMode.InvertedAnalogControlCO6, value); }
+            get { return _measurement.ApplicationModeInvertedAnalogCO6; }
+            set { _measurement.ApplicationModeInvertedAnalogCO6 = value; Refresh(); }
         }
 
         #endregion
@@ -272,48 +276,6 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main.MainViews
             InvokePropertyChanged(() => LEDControlNormal);
             InvokePropertyChanged(() => LEDControlAlarmsOnly);
             InvokePropertyChanged(() => LEDControlOff);
-        }
-
-        private bool IsApplicationMode(SelectedApplicationMode mode)
-        {
-            return Configuration.GetSelectedApplicationMode() == mode;
-        }
-
-        /// <summary>
-        /// Writes the number that the device kind stores for the mode: hybrid devices number the
-        /// analog and digital modes as the tab does, the other kinds one step further.
-        /// </summary>
-        private void SetApplicationMode(SelectedApplicationMode mode, bool value)
-        {
-            if (value)
-            {
-                DeviceApplicationMode deviceMode;
-                switch (mode)
-                {
-                    case SelectedApplicationMode.Analog:
-                        deviceMode = Configuration.IsHybridDevice ? DeviceApplicationMode.Analog : DeviceApplicationMode.DigitalHeatingShutOff;
-                        break;
-                    case SelectedApplicationMode.DigitalHeatingShutOff:
-                        deviceMode = Configuration.IsHybridDevice ? DeviceApplicationMode.DigitalHeatingShutOff : DeviceApplicationMode.DigitalExercising;
-                        break;
-                    case SelectedApplicationMode.DigitalCO6:
-                        deviceMode = DeviceApplicationMode.InvertedDigitalCO6;
-                        break;
-                    case SelectedApplicationMode.InvertedDigitalCO6:
-                        deviceMode = DeviceApplicationMode.InvertedDigitalExercising;
-                        break;
-                    case SelectedApplicationMode.AnalogControlCO6:
-                        deviceMode = DeviceApplicationMode.InvertedAnalogControlCO6;
-                        break;
-                    default:
-                        deviceMode = DeviceApplicationMode.InvertedAnalogControlExercising;
-                        break;
-                }
-
-                Configuration.ApplicationMode = (int)deviceMode;
-            }
-
-            Refresh();
         }
 
         private void SetCO6Mode(int mode, bool value)
