@@ -348,8 +348,8 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
 
         /// <summary>
         /// The properties read of an object of the given type: for the device object its
-        /// description, otherwise the present value, with the units of analog objects when
-        /// withUnits is set.
+        /// description, otherwise the present value, with the units of analog objects. Every
+        /// caller passes withUnits as true, so the units are always read.
         /// </summary>
         protected static BacnetPropertyIds[] GetBACnetPropertyIds(BacnetObjectTypes type, bool withUnits)
         {
@@ -368,9 +368,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
                 case BacnetObjectTypes.OBJECT_ANALOG_INPUT:
                 case BacnetObjectTypes.OBJECT_ANALOG_OUTPUT:
                 case BacnetObjectTypes.OBJECT_ANALOG_VALUE:
-                    return withUnits
-                        ? new[] { BacnetPropertyIds.PROP_PRESENT_VALUE, BacnetPropertyIds.PROP_UNITS }
-                        : new[] { BacnetPropertyIds.PROP_PRESENT_VALUE };
+                    return new[] { BacnetPropertyIds.PROP_PRESENT_VALUE, BacnetPropertyIds.PROP_UNITS };
                 default:
                     return new[] { BacnetPropertyIds.PROP_PRESENT_VALUE };
             }

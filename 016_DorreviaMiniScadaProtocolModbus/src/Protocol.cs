@@ -45,7 +45,6 @@ namespace Dorrevia.MiniScada.Protocol.Modbus
             ushort fromAddress, ushort toAddress, PropertyDefinitions<PropertyDefinition> propertyDefinitions)
             : base(portName, fromAddress, toAddress, propertyDefinitions)
         {
-            AllProperties = propertyDefinitions;
             Initialize(portName, baudRate, dataBits, parity, stopBits, timeout);
         }
 
@@ -53,7 +52,6 @@ namespace Dorrevia.MiniScada.Protocol.Modbus
             ushort fromAddress, ushort toAddress, uint alarmRefresSleepMs, PropertyDefinitions<PropertyDefinition> propertyDefinitions) 
             : base(portName, fromAddress, toAddress, alarmRefresSleepMs, propertyDefinitions)
         {
-            AllProperties = propertyDefinitions;
             Initialize(portName, baudRate, dataBits, parity, stopBits, timeout);
         }
 

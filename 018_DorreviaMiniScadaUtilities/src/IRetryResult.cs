@@ -27,6 +27,7 @@ namespace Dorrevia.MiniScada.Utilities
 
   /// <summary>
   /// Configuration for retry block
+  /// Fluent retry settings; ActionRetryConfiguration returns a new instance for each call.
   /// </summary>
   public interface IRetryConfiguration : IRetryResult
   {

@@ -49,7 +49,7 @@ namespace System.IO.BACnet
 
         public IBacnetTransport Transport { get; }
         public int Timeout { get; }
-        public int Retries { get; }
+        private int Retries { get; }
 
         public void Start()
         {

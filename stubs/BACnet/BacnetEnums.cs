@@ -85,10 +85,7 @@ namespace System.IO.BACnet
 
     public enum BacnetSegmentations
     {
-        SEGMENTATION_BOTH = 0,
-        SEGMENTATION_TRANSMIT = 1,
-        SEGMENTATION_RECEIVE = 2,
-        SEGMENTATION_NONE = 3
+        SEGMENTATION_BOTH = 0
     }
 
     public enum BacnetReinitializedStates
@@ -135,9 +132,6 @@ namespace System.IO.BACnet
     /// </summary>
     public enum BacnetErrorClasses : uint
     {
-        ERROR_CLASS_DEVICE = 0,
-        ERROR_CLASS_OBJECT = 1,
-        ERROR_CLASS_PROPERTY = 2
     }
 
     /// <summary>
@@ -145,7 +139,6 @@ namespace System.IO.BACnet
     /// </summary>
     public enum BacnetErrorCodes : uint
     {
-        ERROR_CODE_OTHER = 0
     }
 
     public enum BacnetMaxSegments : byte

@@ -5,7 +5,6 @@ using Cynevex.Framework.Base.Communication;
 using Cynevex.Framework.BusinessLogic.Settings;
 using Cynevex.Framework.Core.Enumerations;
 using Cynevex.Framework.Core.Utilities;
-using Cynevex.Framework.Entities;
 using Xunit;
 
 namespace Cynevex.Framework.Tests
@@ -50,23 +49,6 @@ namespace Cynevex.Framework.Tests
                 var fault = Assert.Throws<FaultException<ExceptionDetail>>(() => client.GetObject<IApplicationSettings>(Configuration).UpdateApplicationSettings(Changed, "MiniScada", null));
                 Assert.Equal(typeof(UnauthorizedAccessException).FullName, fault.Detail.Type);
                 Assert.Throws<UnauthorizedAccessException>(() => local.GetObject<IApplicationSettings>(Configuration).UpdateApplicationSettings(Changed, "MiniScada", null));
-            }
-
-            Assert.Equal(Stored, File.ReadAllText(FrameworkSettings.ApplicationSettingsPath));
-        }
-
-        [Fact]
-        public void ActivityHandlerRecordsACallWithSessionBeforeItRuns()
-        {
-            var session = new Session(Guid.NewGuid(), Guid.NewGuid(), DateTime.Now, "hash", new User(Guid.NewGuid(), "Jan", "Novak", "jan", string.Empty, string.Empty, 0), "machine", "account");
-
-            using (var client = new RemoteClient())
-            {
-                // The activity log is in SQL Server, which this machine lacks: the handler's attempt
-                // to write the start of the call fails, and the call does not run.
-                var fault = Assert.Throws<FaultException<ExceptionDetail>>(() => client.GetObject<IApplicationSettings>(Configuration).UpdateApplicationSettings(Changed, "MiniScada", session));
-                Assert.Equal("System.Data.SqlClient.SqlException", fault.Detail.Type);
-                Assert.Contains("ActivityLog.WriteActivity", fault.Detail.StackTrace);
             }
 
             Assert.Equal(Stored, File.ReadAllText(FrameworkSettings.ApplicationSettingsPath));

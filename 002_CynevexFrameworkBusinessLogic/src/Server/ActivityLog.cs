@@ -14,7 +14,7 @@ using System.Globalization;
 
 namespace Cynevex.Framework.BusinessLogic.Server
 {
-	public class ActivityLog : Cynevex.Framework.Base.BusinessLogic.BusinessLogicObject, IActivityLog
+	public class ActivityLog : Base, IActivityLog
 	{
 		#region FIELDS
 

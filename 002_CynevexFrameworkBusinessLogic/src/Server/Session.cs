@@ -18,7 +18,7 @@ using System.Text;
 
 namespace Cynevex.Framework.BusinessLogic.Server
 {
-	public class Session : Cynevex.Framework.Base.BusinessLogic.BusinessLogicObject, ISession, IBusinessLogicObject
+	public class Session : Base, ISession, IBusinessLogicObject
 	{
 		#region FIELDS
 

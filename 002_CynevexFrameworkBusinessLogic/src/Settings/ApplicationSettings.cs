@@ -20,7 +20,7 @@ namespace Cynevex.Framework.BusinessLogic.Settings
     /// <summary>
     /// Provides methods for reading and writing application settings.
     /// </summary>
-    public class ApplicationSettings : Cynevex.Framework.Base.BusinessLogic.BusinessLogicObject, IApplicationSettings
+    public class ApplicationSettings : BusinessLogic.Base, IApplicationSettings
     {
         /// <summary>
         /// Static, so every instance in the process shares it; file reads and writes of the

@@ -20,7 +20,7 @@ namespace Cynevex.Framework.BusinessLogic.Settings
     /// <summary>
     /// Provides methods for reading and writing user settings.
     /// </summary>
-    public class UserSettings : Cynevex.Framework.Base.BusinessLogic.BusinessLogicObject, IUserSettings
+    public class UserSettings : BusinessLogic.Base, IUserSettings
     {
         /// <summary>
         /// Static, so every instance in the process shares the lock on the user settings file.

@@ -6,7 +6,6 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main.Controls
     public enum DialogContentHostButtonsType
     {
         OkCancel,
-        Close,
-        None
+        Close
     }
 }

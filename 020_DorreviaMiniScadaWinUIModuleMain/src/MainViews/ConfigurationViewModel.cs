@@ -15,8 +15,8 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main.MainViews
 {
     /// <summary>
     /// View model of the configuration tab. Each setting is written to the selected valve; the
-    /// flows, alpha value and actuator speed are also written to the checked valves. The values
-    /// are read again whenever the configuration model or the selection changes.
+    /// flows and alpha value are also written to the checked valves. The values are read again
+    /// whenever the configuration model or the selection changes.
     /// </summary>
     public class ConfigurationViewModel : MainUIViewModelBase
     {
@@ -100,17 +100,6 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main.MainViews
                 Configuration.AlphaValue = value;
                 _deviceService.SetAlphaValueForCheckedDevices(value);
                 InvokePropertyChanged(() => AlphaValue);
-            }
-        }
-
-        public int ActuatorSpeed
-        {
-            get { return Configuration.ActuatorSpeed; }
-            set
-            {
-                Configuration.ActuatorSpeed = value;
-                _deviceService.SetActuatorSpeedForCheckedDevices(value);
-                InvokePropertyChanged(() => ActuatorSpeed);
             }
         }
 
@@ -261,7 +250,6 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main.MainViews
             InvokePropertyChanged(() => HeatingDesignFlow);
             InvokePropertyChanged(() => CoolingDesignFlow);
             InvokePropertyChanged(() => AlphaValue);
-            InvokePropertyChanged(() => ActuatorSpeed);
             InvokePropertyChanged(() => ApplicationModeAnalog);
             InvokePropertyChanged(() => ApplicationModeDigital);
             InvokePropertyChanged(() => ApplicationModeCO6);

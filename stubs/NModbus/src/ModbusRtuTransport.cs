@@ -11,7 +11,7 @@ namespace Modbus.IO
     /// request to a slave that does not answer ends in a TimeoutException after ReadTimeout, as on
     /// a real bus.
     /// </summary>
-    public class ModbusRtuTransport : IDisposable
+    public class ModbusRtuTransport
     {
         private readonly SerialPort _port;
         private readonly object _busLock = new object();
@@ -122,13 +122,6 @@ namespace Modbus.IO
                     crc = (crc & 1) != 0 ? (ushort)((crc >> 1) ^ 0xA001) : (ushort)(crc >> 1);
             }
             return crc;
-        }
-
-        /// <summary>
-        /// The port belongs to the caller, who closes it.
-        /// </summary>
-        public void Dispose()
-        {
         }
     }
 }

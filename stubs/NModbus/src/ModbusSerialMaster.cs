@@ -73,9 +73,11 @@ namespace Modbus.Device
 
         private static byte Lo(ushort value) => (byte)(value & 0xFF);
 
+        /// <summary>
+        /// The port belongs to the caller, who closes it.
+        /// </summary>
         public void Dispose()
         {
-            Transport.Dispose();
         }
     }
 }

@@ -56,8 +56,6 @@ namespace Dorrevia.MiniScada.WinUI.Common.Interfaces.Services
 
         #region Device commands
 
-        void SetActuatorSpeedForCheckedDevices(int actuatorSpeedId);
-
         void SetAlphaValueForCheckedDevices(double alphaValue);
 
         void SetDesignFlowForCheckedDevices(double designFlow);
