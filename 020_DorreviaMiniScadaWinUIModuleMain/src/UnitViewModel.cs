@@ -1,5 +1,7 @@
 #region Using Directives
 
+using System.Linq;
+using System.Reflection;
 using Dorrevia.MiniScada.Interface;
 using Dorrevia.MiniScada.WinUI.Common;
 using Dorrevia.MiniScada.WinUI.Common.Interfaces.Services;
@@ -23,12 +25,12 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main
         #region Constructors
 
         public UnitViewModel(IServiceLocator serviceLocator, NovoConUnit unit)
-            : this(serviceLocator, (int)unit, UnitKey + unit)
+            : this(serviceLocator, (int)unit, UnitKey + FirstName(unit))
         {
         }
 
         public UnitViewModel(IServiceLocator serviceLocator, NovoConControlSignalType signalType)
-            : this(serviceLocator, (int)signalType, UnitKey + signalType)
+            : this(serviceLocator, (int)signalType, UnitKey + FirstName(signalType))
         {
         }
 
@@ -46,6 +48,19 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main
             string defaultName = displayKey.StartsWith(UnitKey, System.StringComparison.Ordinal) ? displayKey.Substring(UnitKey.Length) : displayKey;
             ITranslationService translationService = serviceLocator == null ? null : serviceLocator.GetService<ITranslationService>();
             DisplayName = translationService == null ? defaultName : translationService.Translate(displayKey, defaultName);
+        }
+
+        #endregion
+
+        #region Private Methods
+
+        /// <summary>
+        /// The name the enum declares first for the value. Aliases share a value, and the name
+        /// ToString picks among them varies, so the key is built from this one.
+        /// </summary>
+        private static string FirstName(System.Enum value)
+        {
+            return value.GetType().GetFields(BindingFlags.Public | BindingFlags.Static).OrderBy(f => f.MetadataToken).First(f => value.Equals(f.GetValue(null))).Name;
         }
 
         #endregion

@@ -31,6 +31,9 @@ namespace Dorrevia.MiniScada.BusinessLogic.Tests
                 Assert.True(english.IsDefaultLanguage);
                 Assert.Equal("NovoCon Configuration Tool", english.Translations["Dorrevia.MiniScada.ApplicationName"]);
                 Assert.Equal("English (United States)", english.Translations["Dorrevia.MiniScada.CodeList.Language.en-US"]);
+                // A unit drop-down entry and the caption of a message box.
+                Assert.Equal("%", english.Translations["Dorrevia.MiniScada.Units.Percent"]);
+                Assert.Equal("Firmware upgrade", english.Translations["Firmware upgrade was finished successfully!.Title"]);
             }
         }
 
