@@ -19,10 +19,10 @@ namespace Dorrevia.MiniScada.BusinessLogic.Tests
 
                 // One list for each definition of the property, keyed by its model and version range.
                 Assert.Contains(lists.ValveTypes.Keys, range => range.Model == "Energy");
-                var valveTypes = lists.ValveTypes.Single(pair => pair.Key.Model == "" && pair.Key.MinVersion == "0.00" && pair.Key.MaxVersion == "99.99").Value;
+                var valveTypes = lists.ValveTypes.Single(pair => pair.Key.Model == null && pair.Key.MinVersion == null && pair.Key.MaxVersion == "99.99").Value;
                 Assert.Equal("DN 20", valveTypes.Single(entry => entry.Id == 3).DisplayName);
 
-                var speeds = lists.ActuatorSpeeds.Single(pair => pair.Key.Model == "").Value;
+                var speeds = lists.ActuatorSpeeds.Single(pair => pair.Key.Model == null).Value;
                 Assert.Equal(new[] { "Slow", "Normal", "Fast" }, speeds.Select(entry => entry.DisplayName));
 
                 // The CO6 states are the one definition at register 32811.

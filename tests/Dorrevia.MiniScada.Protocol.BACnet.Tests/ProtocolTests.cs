@@ -66,7 +66,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet.Tests
                 device.Refresh();
 
                 Assert.InRange((float)Property(device, 50010).Value, 0f, 50f);
-                Assert.Equal((uint)BacnetUnitsId.UNITS_DEGREES_CELSIUS, Property(device, 50011).Value);
+                Assert.Equal((uint)BacnetUnitsId.UNITS_DEGREES_CELSIUS, Property(device, 50012).Value);
                 Assert.Equal(7u, mode.Value);
             }
         }

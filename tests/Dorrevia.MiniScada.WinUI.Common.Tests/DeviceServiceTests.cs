@@ -71,9 +71,10 @@ namespace Dorrevia.MiniScada.WinUI.Common.Tests
         {
             _service.Valves.Bootloader.Firmware = new NovoconFirmware { Version = new NovoconFirmwareVersion(4, 11) };
 
-            ValveModel model = Select(2, 1, 2);
+            ValveModel model = Select(1, 1, 2);
 
-            Assert.Contains(model.ValveProperties.ValveProperties, p => p.PropertyValue == "NovoCon-S-#00010020");
+            // The browser tab lists each point once, the device name too.
+            Assert.Single(model.ValveProperties.ValveProperties, p => p.PropertyValue == "NovoCon-S-#00010010");
             Assert.Equal(new[] { 1, 2 }, model.Bootloader.Devices.Select(d => d.Id).OrderBy(i => i));
 
             model.SelectedValve = null;
@@ -120,6 +121,11 @@ namespace Dorrevia.MiniScada.WinUI.Common.Tests
             configuration.DesignFlow = 123;
             _service.SetDesignFlowForCheckedDevices(123);
 
+            // The location shows in the valve list after the next refresh.
+            configuration.LocationDescription = "Boiler room 3";
+            _valves[2].Valve.RefreshAlarms();
+            Assert.Equal("Boiler room 3", _valves[2].ValveLocation);
+
             double[] designFlows = Values<double>(NovoConProperty.DesignFlow);
             Assert.Equal(123, designFlows[0]);
             Assert.NotEqual(123, designFlows[1]);
@@ -141,7 +147,7 @@ namespace Dorrevia.MiniScada.WinUI.Common.Tests
             {
                 Configurations = new List<INovoConConfiguration>
                 {
-                    new NovoConConfiguration { DeviceID = 10020, ValveType = 3, DesignFlowRate = 450 },
+                    new NovoConConfiguration { DeviceID = 10020, ValveType = 3, DesignFlowRate = 450, DeviceName = "Valve 2" },
                     new NovoConConfiguration { DeviceID = 10030, ValveType = 4, DesignFlowRate = 460 },
                 },
             });
@@ -163,6 +169,37 @@ namespace Dorrevia.MiniScada.WinUI.Common.Tests
 
             Assert.Equal(450, _valves[1].Valve.GetProperty<double>(NovoConProperty.DesignFlow));
             Assert.NotEqual(460, _valves[2].Valve.GetProperty<double>(NovoConProperty.DesignFlow));
+
+            // The name shows in the valve list after the next refresh.
+            _valves[1].Valve.RefreshAlarms();
+            Assert.Equal("Valve 2", _valves[1].ValveName);
+        }
+
+        [Fact]
+        public void ValveList_ShowsModelAndVersionOfAModbusValve()
+        {
+            using (var searched = new SearchedValves(CommunicationProtocol.Modbus, 101, 1))
+            {
+                Assert.Equal("Large", searched.Valves[0].ValveModel);
+                Assert.Equal("0.20", searched.Valves[0].ValveVersion);
+            }
+        }
+
+        [Fact]
+        public void EnergyTab_ReadsAndSetsEnergyManagementOfALargeValve()
+        {
+            using (var searched = new SearchedValves(CommunicationProtocol.BACnet, 101, 1))
+            {
+                IDevice valve = searched.Valves[0].Valve;
+                // The tab's refresh reads the point; the tab shows it when the valve is selected.
+                valve.RefreshProperty(NovoConProperty.EnergyManagement);
+                ValveModel model = searched.Service.Valves;
+                model.SelectedValve = searched.Valves[0];
+
+                Assert.Equal(1, model.ValveConfiguration.EnergyManagement);
+                model.ValveConfiguration.EnergyManagement = 3;
+                Assert.Equal(3, valve.GetProperty<int>(NovoConProperty.EnergyManagement));
+            }
         }
     }
 }

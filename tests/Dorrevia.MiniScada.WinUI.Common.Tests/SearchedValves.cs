@@ -17,7 +17,12 @@ namespace Dorrevia.MiniScada.WinUI.Common.Tests
     /// </summary>
     public sealed class SearchedValves : IDisposable
     {
-        public SearchedValves()
+        public SearchedValves() : this(CommunicationProtocol.BACnet, 99, 3)
+        {
+        }
+
+        /// <summary>The valves at addresses 1 to count behind a virtual gate.</summary>
+        internal SearchedValves(CommunicationProtocol protocol, int gate, int count)
         {
             NoWpfApplication.Register();
 
@@ -26,9 +31,11 @@ namespace Dorrevia.MiniScada.WinUI.Common.Tests
             locator.RegisterService<IDialogService>(null);
             var options = new AppOptionsService(new UserSettingsEntity());
             options.SetDependencies(locator);
-            options.GeneralOptions.Protocol = CommunicationProtocol.BACnet;
-            options.GeneralOptions.Gates = 99;
-            options.GeneralOptions.MaxMaster = 3;
+            options.GeneralOptions.Protocol = protocol;
+            options.GeneralOptions.Gates = gate;
+            options.GeneralOptions.MaxMaster = count;
+            options.GeneralOptions.AddressesFrom = 1;
+            options.GeneralOptions.AddressesTo = count;
             locator.RegisterService<IAppOptionsService>(options);
 
             Service = new DeviceService(new ValveConfigurationSettingsDataSource());
@@ -38,7 +45,7 @@ namespace Dorrevia.MiniScada.WinUI.Common.Tests
             Service.SelectedTabChanged.NotifyObservers(SelectedTabContent.Bootloader);
 
             ShellCallback(() => Task.Run(() => Service.SearchDevices(() => { })).GetAwaiter().GetResult());
-            SpinWait.SpinUntil(() => Service.Valves.Valves.Count == 3, TimeSpan.FromSeconds(10));
+            SpinWait.SpinUntil(() => Service.Valves.Valves.Count == count, TimeSpan.FromSeconds(10));
             Valves = Service.Valves.Valves.OrderBy(v => v.ValveId).ToArray();
         }
 

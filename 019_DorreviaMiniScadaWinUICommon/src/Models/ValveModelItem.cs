@@ -175,16 +175,16 @@ namespace Dorrevia.MiniScada.WinUI.Common.Models
                     }
 
                     // Valve Name.
-                    ValveName = valve.GetProperty<string>(NovoConProperty.Name, false);
+                    ValveName = valve.GetProperty<string>(NovoConProperty.DeviceName, false);
 
                     // Valve location.
-                    ValveLocation = valve.GetProperty<string>(NovoConProperty.Location, false);
+                    ValveLocation = valve.GetProperty<string>(NovoConProperty.LocationDescription, false);
 
                     //Version
-                    ValveVersion = valve.GetProperty<string>(NovoConProperty.Version, false);
+                    ValveVersion = valve.Version;
 
                     //Valve model
-                    ValveModel = valve.GetProperty<string>(NovoConProperty.Model, false);
+                    ValveModel = valve.Model;
 
                 }
             }

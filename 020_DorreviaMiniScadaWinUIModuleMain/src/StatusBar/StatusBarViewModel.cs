@@ -9,8 +9,8 @@ using Dorrevia.MiniScada.WinUI.Common.Interfaces.Services;
 namespace Dorrevia.MiniScada.WinUI.Module.Main
 {
     /// <summary>
-    /// View model of the status bar: the description and result of the last operation, the
-    /// searched ports, and the number of found devices out of the searched address range.
+    /// View model of the status bar: the description and result of the last operation and the
+    /// number of found devices out of the searched address range.
     /// </summary>
     public class StatusBarViewModel : MainUIViewModelBase
     {
@@ -41,11 +41,6 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main
             get { return _deviceService == null ? null : (_deviceService.LastOperationStatus ? "OK" : "Failed"); }
         }
 
-        public int SearchedPorts
-        {
-            get { return _deviceService == null ? 0 : _deviceService.SearchedPorts; }
-        }
-
         public string DeviceCount
         {
             get { return _deviceService == null ? null : string.Format("{0} / {1}", _deviceService.CurrentDevicesCount, _deviceService.DeviceCountRange); }
@@ -70,7 +65,6 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main
 
             _deviceService.LastOperationStatusChanged.Register(this, x => x.Refresh());
             _deviceService.DataTransferModbusChanged.Register(this, (x, count) => x.Refresh());
-            _deviceService.DataTransferProgressChanged.Register(this, (x, ports) => x.Refresh());
             Refresh();
         }
 
@@ -78,7 +72,6 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main
         {
             InvokePropertyChanged(() => Description);
             InvokePropertyChanged(() => LastOperationStatus);
-            InvokePropertyChanged(() => SearchedPorts);
             InvokePropertyChanged(() => DeviceCount);
         }
 

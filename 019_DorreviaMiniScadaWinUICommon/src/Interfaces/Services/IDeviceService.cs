@@ -24,8 +24,6 @@ namespace Dorrevia.MiniScada.WinUI.Common.Interfaces.Services
 
         int DeviceCountRange { get; }
 
-        int SearchedPorts { get; }
-
         int CurrentDevicesCount { get; }
 
         ValveModel Valves { get; }
@@ -107,8 +105,6 @@ namespace Dorrevia.MiniScada.WinUI.Common.Interfaces.Services
         INotification<string> SearchDevicesBusyContentChanged { get; }
 
         INotification<DataTransferArgumetnsEventArgs> DataTransferStarted { get; }
-
-        INotification<int> DataTransferProgressChanged { get; }
 
         INotification<int> DataTransferModbusChanged { get; }
 
