@@ -98,6 +98,11 @@ namespace Cynevex.Framework.DataAccess
             // Get the connection
             IDbConnection cnx = (transaction == null ? connection : transaction.Connection);
 
+            // A mock transaction leaves the work to the ambient one, which the connection joins
+            // when it opens; a command takes only a real transaction.
+            if (transaction is MockTransaction)
+                transaction = null;
+
             // Apply the transaction.
             if (adapter.SelectCommand != null)
             {
@@ -143,7 +148,8 @@ namespace Cynevex.Framework.DataAccess
             // This will work whether the transaction is real or mock.
             command.Connection = (transaction == null ? connection : transaction.Connection);
             // When a transaction is passed, its own connection wins over the connection argument.
-            command.Transaction = transaction;
+            // A mock leaves the work to the ambient transaction; a command takes only a real one.
+            command.Transaction = transaction is MockTransaction ? null : transaction;
         }
 
         #region Transactions
@@ -233,7 +239,7 @@ namespace Cynevex.Framework.DataAccess
             {
                 // An outer transaction already exists, so a mock is returned and its commit or
                 // rollback is left to the outer one.
-                return new MockTransaction();
+                return new MockTransaction(Connection);
             }
 
             return CreateTransaction(isolationLevel);

@@ -76,7 +76,7 @@ namespace Cynevex.Framework.Resources
 
         public static string ResourceLanguage
         {
-            get { return _manager.Language; }
+            get { return ManagerInstance.Language; }
         }
 
         #endregion
@@ -87,7 +87,7 @@ namespace Cynevex.Framework.Resources
         {
             lock (_lockObject)
             {
-                _manager.Language = language;
+                ManagerInstance.Language = language;
             }
         }
 

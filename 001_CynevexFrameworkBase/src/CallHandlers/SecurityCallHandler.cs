@@ -82,9 +82,9 @@ namespace Cynevex.Framework.Base.CallHandlers
                         }
                     }
 
-                    // Access is decided by session.CanAccess; the handler does not pass the loaded
-                    // access list to it.
-                    if (!session.CanAccess(SecurityObjectType.Functional, method))
+                    // Access is decided by the access list loaded above; a session without one is
+                    // denied.
+                    if (sessionAcl == null || !sessionAcl.CanAccess(method))
                     {
                         return input.CreateExceptionMethodReturn(new UnauthorizedAccessException(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Access denied to {0} for user {1}.", method, session.User.UserName)));
                     }

@@ -381,7 +381,7 @@ namespace Cynevex.Framework.Base.DataAccess
             {
                 // opening a transaction will join the existing ambient transaction
                 // return a mock transaction to not open a new connection
-                return new MockTransaction();
+                return new MockTransaction(Connection);
             }
 
             // Derived classes must override CreateTransaction; the base version throws

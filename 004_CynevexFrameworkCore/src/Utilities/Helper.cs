@@ -43,15 +43,27 @@ namespace Cynevex.Framework.Core.Utilities
                 throw new InvalidOperationException(string.Format(CultureInfo.InvariantCulture, "Type doesn't implement TryParse(string, ref {0}).", type));
             }
 
-            // Parse
+            // Parse in the invariant culture, as InvariantToString writes; TryParse itself reads
+            // the current culture.
             object[] callParams = new object[] { value, result };
                 
-            bool success = (bool)tryParse.Invoke(
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            bool success;
+            try
+            {
+                CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+                success = (bool)tryParse.Invoke(
                                             type,
                                             BindingFlags.InvokeMethod,
                                             null,
                                             callParams,
                                             CultureInfo.InvariantCulture);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+
             if (success)
             {
                 result = (T)callParams[1];
@@ -76,14 +88,8 @@ namespace Cynevex.Framework.Core.Utilities
                 throw new ArgumentNullException("value", "InvarianToString cannot be called for null value");
             }
 
-            MethodInfo method = typeof(object).GetMethod("ToString", Type.EmptyTypes);
             // Invariant     
-            return (string)method.Invoke(
-                                        value,
-                                        BindingFlags.InvokeMethod,
-                                        null,
-                                        null,
-                                        CultureInfo.InvariantCulture); 
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
         /// <summary>

@@ -48,7 +48,7 @@ namespace Cynevex.Framework.Core.Utilities.Resources
             {
                 return Manager.Translate(resourceKey, resourceLanguage, defaultTranslation);
             }
-            catch (FileLoadException ex)
+            catch (FileNotFoundException ex)
             {
                 ex.ToLog();
                 return defaultTranslation;
