@@ -54,6 +54,18 @@ namespace Cynevex.Framework.Tests
             Assert.Equal(Stored, File.ReadAllText(FrameworkSettings.ApplicationSettingsPath));
         }
 
+        [Fact]
+        public void StartedServerStartsAgain()
+        {
+            Assert.True(_server.StartServices(), string.Join(Environment.NewLine, _server.Errors));
+        }
+
+        [Fact]
+        public void SecondServerCanBeBuilt()
+        {
+            new EmptyServer().Dispose();
+        }
+
         /// <summary>
         /// Hosts the application settings business object.
         /// </summary>
@@ -69,6 +81,16 @@ namespace Cynevex.Framework.Tests
             protected override void RegisterServiceTypes()
             {
                 RegisterService(typeof(BusinessLogic.Settings.ApplicationSettings));
+            }
+        }
+
+        /// <summary>
+        /// Hosts nothing.
+        /// </summary>
+        private class EmptyServer : Server
+        {
+            protected override void RegisterServiceTypes()
+            {
             }
         }
 

@@ -99,7 +99,7 @@ namespace Cynevex.Framework.Base.Communication
                 var factory = new LogWriterFactory(source);
 
                 // Create Singleton
-                Logger.SetLogWriter(factory.Create(), true);
+                Logger.SetLogWriter(factory.Create(), false);
             }
 
             // This runs before the derived constructor body, so an override must not rely on
@@ -287,6 +287,12 @@ namespace Cynevex.Framework.Base.Communication
         {
             // Each start builds a fresh host list. The list is null until the first start and
             // again after a successful stop or abort.
+            // Hosts left from an earlier start are closed, or aborted if closing fails, first.
+            if (_serviceHosts != null && !StopServices() && !AbortServices())
+            {
+                return false;
+            }
+
             _serviceHosts = new List<ServiceHost>(_serviceTypes.Count);
 
             // Short-circuits: if any host fails to be created, no host is opened. All also stops
