@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Data;
+using System.Data.SqlClient;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -19,10 +21,11 @@ namespace Cynevex.Framework.Tests
 {
     /// <summary>
     /// What the framework's public calls give their callers: settings under another culture, the
-    /// resources, the security handler and a save inside a TransactionScope. All but the first run
-    /// in a new application domain, so that each starts with the framework's static state fresh;
-    /// besides, under Mono the first use of the cache (System.Web's) in a domain other than the
-    /// process's first leaves that domain without its configuration.
+    /// resources, the security handler, a save inside a TransactionScope and the database check.
+    /// The resources, the security handler and the save run in a new application domain, so that
+    /// each starts with the framework's static state fresh; besides, under Mono the first use of
+    /// the cache (System.Web's) in a domain other than the process's first leaves that domain
+    /// without its configuration.
     /// </summary>
     public class FrameworkCallsTests
     {
@@ -83,6 +86,12 @@ namespace Cynevex.Framework.Tests
             var logged = File.ReadAllText(log);
             Assert.Contains("Title: Failied to set application settings to database.", logged);
             Assert.Contains("Exception: System.Data.SqlClient.SqlException", logged);
+        }
+
+        [Fact]
+        public void UnreachableDatabaseIsNotConnected()
+        {
+            Assert.False(new UnreachableDataAccess().IsConnected);
         }
 
         /// <summary>
@@ -165,6 +174,19 @@ namespace Cynevex.Framework.Tests
             public string Call(Session session)
             {
                 return "passed";
+            }
+        }
+
+        /// <summary>
+        /// A data access object on the framework database, which this machine lacks.
+        /// </summary>
+        private class UnreachableDataAccess : Base.DataAccess.DataAccessObject
+        {
+            private readonly SqlConnection _connection = new SqlConnection(FrameworkSettings.ConnectionString);
+
+            protected override IDbConnection Connection
+            {
+                get { return _connection; }
             }
         }
 

@@ -70,8 +70,8 @@ namespace Cynevex.Framework.Base.DataAccess
                 // opening it and closing it again.
                 if (Connection.State != ConnectionState.Open)
                 {
-                    // Only DataException is caught here, so other failures raised by Open
-                    // propagate to the caller.
+                    // Only DataException and DbException are caught here, so other failures raised
+                    // by Open propagate to the caller.
                     try
                     {
                         // attempt to connect
@@ -79,6 +79,11 @@ namespace Cynevex.Framework.Base.DataAccess
                         Connection.Close();
                     }
                     catch (DataException)
+                    {
+                        // cannot open connection
+                        return false;
+                    }
+                    catch (DbException)
                     {
                         // cannot open connection
                         return false;
