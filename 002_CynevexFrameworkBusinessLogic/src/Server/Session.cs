@@ -146,9 +146,9 @@ namespace Cynevex.Framework.BusinessLogic.Server
 				if ( FrameworkSettings.UserAuthenticationType == UserAuthenticationType.WindowsIntegrated	&& ( dr.Flags & ( int )UserFlags.SupportsWindowsIntegratedLogin ) != ( int )UserFlags.SupportsWindowsIntegratedLogin )
 					throw new InvalidOperationException( "The user does not support windows integrated authentication!" );
 
-				// User flags are passed as zero, so the administrator branch in the common logon
-				// never applies on this path and permissions are always read per user.
-				this.UserLogOn( applicationName, user, 0, clientMachineOrIP, clientAccount, clientCookie, transaction, out session, out fnPermissions );
+				// The real flags are passed, so an administrator signing in this way gets all
+				// functionalities and security objects.
+				this.UserLogOn( applicationName, user, dr.Flags, clientMachineOrIP, clientAccount, clientCookie, transaction, out session, out fnPermissions );
 
 				SessionDAL.CommitTransaction( ref transaction );
 			}
