@@ -196,11 +196,8 @@ namespace Cynevex.Framework.BusinessLogic.Settings
             {
                 if (client != null)
                 {
-                    // The generated proxy also implements IClientChannel, which is the only way to
-                    // close it.
-                    IClientChannel channel = (IClientChannel)client;
-                    channel.Close();
-                    channel.Dispose();
+                    // The Dispose extension closes the proxy's channel, or aborts it when faulted.
+                    client.Dispose();
                     client = null;
                 }
             }
@@ -297,9 +294,7 @@ namespace Cynevex.Framework.BusinessLogic.Settings
             {
                 if (client != null)
                 {
-                    IClientChannel channel = (IClientChannel)client;
-                    channel.Close();
-                    channel.Dispose();
+                    client.Dispose();
                     client = null;
                 }
             }
