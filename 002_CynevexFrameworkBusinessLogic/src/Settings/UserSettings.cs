@@ -147,9 +147,7 @@ namespace Cynevex.Framework.BusinessLogic.Settings
             {
                 if (client != null)
                 {
-                    IClientChannel channel = (IClientChannel)client;
-                    channel.Close();
-                    channel.Dispose();
+                    client.Dispose();
                     client = null;
                 }
             }
@@ -245,9 +243,7 @@ namespace Cynevex.Framework.BusinessLogic.Settings
             {
                 if (client != null)
                 {
-                    IClientChannel channel = (IClientChannel)client;
-                    channel.Close();
-                    channel.Dispose();
+                    client.Dispose();
                     client = null;
                 }
             }
