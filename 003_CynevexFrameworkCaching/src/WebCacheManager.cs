@@ -122,9 +122,9 @@ namespace Cynevex.Framework.Caching
         public object this[string key]
         {
             get { return GetData(key); }
-            // Setting goes through Add, so assigning to a key that is already cached does not
-            // replace its value.
-            set { Add(key, value); }
+            // Setting goes through Insert, so assigning to a key that is already cached replaces
+            // its value.
+            set { _cache.Insert(key, value, null, Cache.NoAbsoluteExpiration, Cache.NoSlidingExpiration, CacheItemPriority.NotRemovable, null); }
         }
 
         #endregion
