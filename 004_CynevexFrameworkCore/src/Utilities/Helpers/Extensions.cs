@@ -20,7 +20,8 @@ namespace Cynevex.Framework.Core.Utilities.Helpers
 
             if (communicationObj != null)
             {
-                return communicationObj.State == CommunicationState.Closed;
+                return communicationObj.State == CommunicationState.Closed
+                    || communicationObj.State == CommunicationState.Faulted;
             }
 
             return value == null;
@@ -37,7 +38,15 @@ namespace Cynevex.Framework.Core.Utilities.Helpers
 
             if (client != null)
             {
-                client.Close();
+                if (client.State == CommunicationState.Faulted)
+                {
+                    client.Abort();
+                }
+                else
+                {
+                    client.Close();
+                }
+
                 return;
             }
 
