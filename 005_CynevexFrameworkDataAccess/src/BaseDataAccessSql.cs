@@ -151,8 +151,10 @@ namespace Cynevex.Framework.DataAccess
                 // Commit must come before Dispose, because disposing a SqlTransaction that was
                 // never committed rolls it back. If Commit throws, the exception propagates, the
                 // transaction is not disposed, and the caller's reference is left as it was.
+                IDbConnection connection = transaction.Connection;
                 transaction.Commit();
                 transaction.Dispose();
+                connection.Dispose();
                 // Clearing the caller's reference makes a second CommitTransaction or
                 // RollbackTransaction on the same variable a no-op.
                 transaction = null;
@@ -174,8 +176,10 @@ namespace Cynevex.Framework.DataAccess
             {
                 // If Rollback throws, the exception propagates, the transaction is not disposed,
                 // and the caller's reference is not cleared.
+                IDbConnection connection = transaction.Connection;
                 transaction.Rollback();
                 transaction.Dispose();
+                connection.Dispose();
                 transaction = null;
             }
             return true;
