@@ -61,7 +61,7 @@ namespace Cynevex.Framework.DataAccess
 
                 // The return value is the driver's affected-row count, which can be -1 when SET
                 // NOCOUNT ON is in effect.
-                return database.ExecuteNonQuery(cmd);
+                return transaction != null ? database.ExecuteNonQuery(cmd, transaction) : database.ExecuteNonQuery(cmd);
             }
         }
 
@@ -118,7 +118,7 @@ namespace Cynevex.Framework.DataAccess
                     parameterMapper.AssignParameters(cmd, parameterValues);
                 }
 
-                return database.ExecuteNonQuery(cmd);
+                return transaction != null ? database.ExecuteNonQuery(cmd, transaction) : database.ExecuteNonQuery(cmd);
             }
         }
     }

@@ -58,6 +58,15 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data
         }
 
         /// <summary>
+        /// Runs the command within <paramref name="transaction"/>; returns the number of rows affected.
+        /// </summary>
+        public int ExecuteNonQuery(DbCommand command, DbTransaction transaction)
+        {
+            command.Transaction = transaction;
+            return ExecuteNonQuery(command);
+        }
+
+        /// <summary>
         /// Runs the command; returns the first column of the first row, null when there is no row.
         /// </summary>
         public object ExecuteScalar(DbCommand command)
