@@ -50,8 +50,8 @@ namespace Cynevex.Framework.DataAccess.Entity
                 // table type.
                 parameter.SqlDbType = SqlDbType.Structured;
 
-                // A null list stays DBNull, and only a non-null list is wrapped.
-                if (value != null)
+                // A null or empty list stays DBNull, and only a non-empty list is wrapped.
+                if (value != null && (value as IList<Guid>)?.Count != 0)
                 {
                     // The wrapper copies nothing up front; rows are streamed from it while the
                     // command executes.
@@ -63,7 +63,7 @@ namespace Cynevex.Framework.DataAccess.Entity
                 // Any IList of string, including arrays, is sent as a one-column table.
                 parameter.SqlDbType = SqlDbType.Structured;
 
-                if (value != null)
+                if (value != null && (value as IList<string>)?.Count != 0)
                 {
                     parameter.Value = new StringParameterTypeSqlCollection(value as IList<string>);
                 }
