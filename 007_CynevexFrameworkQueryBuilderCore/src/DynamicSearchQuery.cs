@@ -310,10 +310,9 @@ FROM sys.objects o
                             // field.
                             var schemaNameResolvedForMapping = string.Format(CultureInfo.InvariantCulture, "[{0}].[{1}]", schemaNameResolved, tableNameResolved);
 
-                            // The lookup relies on sys names matching the requested strings
-                            // exactly as Tuple keys. If the server returns a name with different
-                            // casing, the indexer yields null and the foreach throws.
-                            foreach (var tableAlias in (IList<string>)aliasMapping[Tuple.Create(schemaNameResolved, tableNameResolved, columnName)])
+                            // The lookup prefers an exact match of the sys names against the
+                            // requested Tuple keys and falls back to a case-insensitive match.
+                            foreach (var tableAlias in FindAliases(aliasMapping, Tuple.Create(schemaNameResolved, tableNameResolved, columnName)))
                             {
                                 EntityField entityField = null;
 
@@ -347,6 +346,23 @@ FROM sys.objects o
             // Requested columns that do not exist in the database are left out silently, so the
             // result can be shorter than the list of keys.
             return returnList;
+        }
+
+        private static IList<string> FindAliases(IDictionary aliasMapping, Tuple<string, string, string> key)
+        {
+            var aliases = (IList<string>)aliasMapping[key];
+
+            if (aliases != null)
+            {
+                return aliases;
+            }
+
+            var match = aliasMapping.Keys.Cast<Tuple<string, string, string>>().FirstOrDefault(k =>
+                string.Equals(k.Item1, key.Item1, StringComparison.OrdinalIgnoreCase) &&
+                string.Equals(k.Item2, key.Item2, StringComparison.OrdinalIgnoreCase) &&
+                string.Equals(k.Item3, key.Item3, StringComparison.OrdinalIgnoreCase));
+
+            return match != null ? (IList<string>)aliasMapping[match] : new List<string>();
         }
     }
 
