@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Text;
 using Cynevex.Framework.QueryBuilder.Core;
@@ -26,10 +27,11 @@ namespace Cynevex.Framework.Core.Tests
             };
 
             public override IEnumerable<EntityField> RetrieveEntityFields(IEnumerable<string> keys) =>
-                new[] { new EntityField("Name", FieldValueType.String, "p", "[dbo].[Person]"), new EntityField("Code", FieldValueType.String, "c", "[dbo].[Country]") }
+                new[] { new EntityField("Name", FieldValueType.String, "p", "[dbo].[Person]"), new EntityField("Code", FieldValueType.String, "c", "[dbo].[Country]"),
+                        new EntityField("ID_Country", FieldValueType.Integer, "p", "[dbo].[Person]", "c", "[dbo].[Country]") }
                     .Where(field => keys.Contains(field.FieldAlias));
 
-            public BuilderResult Build(string definition) => ExecuteQuery(definition, null, null);
+            public BuilderResult Build(string definition, string manipulation = null) => ExecuteQuery(definition, manipulation, null);
         }
 
         private sealed class ValveQuery : StaticSearchQuery
@@ -61,6 +63,18 @@ namespace Cynevex.Framework.Core.Tests
                 "OPTION (OPTIMIZE FOR UNKNOWN);",
                 result.SqlQuery.Replace("\r\n", "\n"));
             Assert.Equal("CZ", result.Parameters.Single(p => p.ParameterName == "0").Value);
+        }
+
+        [Fact]
+        public void UserFilterOnLookupFieldComparesTheDisplayTextAsString()
+        {
+            var result = new PersonQuery().Build(
+                "<query><select><column key=\"p_ID_Country\"/></select></query>",
+                "<query><select offset=\"0\" recordNumber=\"10\"/>" +
+                "<where><condition key=\"p_ID_Country\" searchCondition=\"Equals\" value=\"Czech Republic\"/></where></query>");
+
+            var parameter = result.Parameters.Single(p => "Czech Republic".Equals(p.Value));
+            Assert.Equal(DbType.String, parameter.DbType);
         }
 
         [Fact]

@@ -303,7 +303,8 @@ namespace Cynevex.Framework.QueryBuilder.Core.Generators
 
             // An escaped value is always a string, whatever the column type, because it is used in
             // a LIKE pattern.
-            var elementType = escapeValue ? FieldValueType.String : element.SourceEntity.ValueType;
+            var elementType = (escapeValue || (element.IsUserModificationInstruction && element.SourceEntity.HasLookupDefined))
+                ? FieldValueType.String : element.SourceEntity.ValueType;
             var elementValue = escapeValue ? QueryBuilderHelper.EscapeStringForUseInLike(element.Value.ToString()) : element.Value;
 
             var sqlParameter = QueryBuilderHelper.CreateQueryParameter(elementValue, elementType, parameterizedValues);

@@ -379,8 +379,10 @@ namespace Cynevex.Framework.QueryBuilder.Core.Parsers
                         {
                             var value = RetrieveAttributeValue(whereElement, valueAttributeName);
                             // A missing or empty value attribute becomes a null operand instead of
-                            // a deserialization error.
-                            object deserializedValue = !String.IsNullOrEmpty(value) ? DeserializeValue(value, activeField.ValueType) : null;
+                            // a deserialization error. A user modification on a field with a lookup
+                            // filters on the lookup's display text, so its value stays a string.
+                            var valueType = isUserManipulationStyle && activeField.HasLookupDefined ? FieldValueType.String : activeField.ValueType;
+                            object deserializedValue = !String.IsNullOrEmpty(value) ? DeserializeValue(value, valueType) : null;
 
                             element.AddWhereElement(new ConditionElement(activeField, type, deserializedValue, isUserManipulationStyle));
                         }
