@@ -632,10 +632,10 @@ namespace Cynevex.Framework.QueryBuilder.Core.Parsers
                 case FieldValueType.Date:
                 case FieldValueType.DateTime:
                     DateTime dateTime;
-                    // AssumeUniversal treats text without an offset as UTC. The result is then
-                    // converted to local time, so its Kind is Local, not Utc. Date and DateTime
+                    // AssumeLocal keeps the time of text without an offset as written. Text with an
+                    // offset is converted to local time, so the Kind is Local. Date and DateTime
                     // share this path, and any time part of a Date value is kept.
-                    if (!DateTime.TryParse(serializedValue, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal, out dateTime))
+                    if (!DateTime.TryParse(serializedValue, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out dateTime))
                     {
                         throw new ArgumentException(String.Format(CultureInfo.InvariantCulture, "Value {0} cannot be parsed as System.DateTime", serializedValue));
                     }
