@@ -102,8 +102,10 @@ namespace Cynevex.Framework.Resources
                     return defaultTranslation;
                 }
 
-                // A missing key returns the supplied fallback rather than throwing.
-                return ManagerInstance.Translations.ContainsKey(resourceKey) ? ManagerInstance.Translations[resourceKey] : defaultTranslation;
+                // A missing key or language returns the supplied fallback rather than throwing.
+                IDictionary<string, string> translations = ManagerInstance.Translations;
+
+                return translations != null && translations.ContainsKey(resourceKey) ? translations[resourceKey] : defaultTranslation;
             }
         }
 
@@ -118,7 +120,7 @@ namespace Cynevex.Framework.Resources
 
                 IDictionary<string, string> translations = ManagerInstance[resourceLanguage];
 
-                return translations.ContainsKey(resourceKey) ? translations[resourceKey] : defaultTranslation;
+                return translations != null && translations.ContainsKey(resourceKey) ? translations[resourceKey] : defaultTranslation;
             }
         }
 

@@ -129,12 +129,11 @@ namespace Cynevex.Framework.Resources
 
     public bool LanguageExists(string language)
     {
-      // The comparison ignores case. An unknown language throws ArgumentException rather than
-      // returning false.
+      // The comparison ignores case. An unknown language returns false.
       var langauageExists = this.Languages.Any(resourceLangauge => string.Compare(resourceLangauge, language, StringComparison.OrdinalIgnoreCase) == 0);
       if (!langauageExists)
       {
-        throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "No translation definitions found for the selected language. Selected language is '{0}'.", language), "language");
+        return false;
       }
 
       return langauageExists;
@@ -142,12 +141,14 @@ namespace Cynevex.Framework.Resources
 
     public bool StringExists(string key)
     {
-      return !(this.GetString(key) == null);
+      var translations = this.Translations;
+      return translations != null && translations.ContainsKey(key);
     }
 
     public bool StringExists(string key, string language)
     {
-      return !(this.GetString(key, language) == null);
+      var translations = this[language];
+      return translations != null && translations.ContainsKey(key);
     }
 
     public IEnumerable<string> Languages

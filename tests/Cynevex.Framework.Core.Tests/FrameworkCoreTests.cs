@@ -6,6 +6,7 @@ using Cynevex.Framework.Core.Utilities;
 using Cynevex.Framework.Core.Utilities.Cryptography;
 using Cynevex.Framework.Core.Utilities.Logging;
 using Cynevex.Framework.Core.Utilities.Resources;
+using Cynevex.Framework.Resources;
 using Xunit;
 
 namespace Cynevex.Framework.Core.Tests
@@ -28,6 +29,18 @@ namespace Cynevex.Framework.Core.Tests
             Assert.Equal("Hello", "Greeting".Translate("fallback"));
             Assert.Equal("Ahoj", "Greeting".Translate("cs-CZ", "fallback"));
             Assert.Equal("fallback", "Missing".Translate("fallback"));
+        }
+
+        [Fact]
+        public void UnknownLanguageGivesTheFallbackAndMissingKeyDoesNotExist()
+        {
+            Assert.Equal("fallback", "Greeting".Translate("de-DE", "fallback"));
+
+            using (var resources = new ResourceManager(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources.xml")))
+            {
+                Assert.False(resources.StringExists("Missing"));
+                Assert.False(resources.StringExists("Greeting", "de-DE"));
+            }
         }
 
         [Fact]
