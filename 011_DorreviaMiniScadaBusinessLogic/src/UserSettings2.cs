@@ -182,11 +182,10 @@ namespace Dorrevia.MiniScada.BusinessLogic {
                 // Only the FileSystem location is supported, compared case-insensitively. Any
                 // other configured value throws ArgumentException.
                 if (string.Compare(SettingLocation.FileSystem.ToString(), FrameworkSettings.UserSettingsLocation, StringComparison.OrdinalIgnoreCase) == 0) {
+                    // The cross-process lock is held for the whole read, so another process
+                    // cannot rewrite the file mid-read.
+                    AcquireFileLock();
                     try {
-                        // The cross-process lock is held for the whole read, so another process
-                        // cannot rewrite the file mid-read.
-                        AcquireFileLock();
-
                         // Read the settings from disk. If failed, fall back to default 
                         // empty settings.
                         return ReadSettingsFromFile();
@@ -211,11 +210,10 @@ namespace Dorrevia.MiniScada.BusinessLogic {
         public void UpdateUserSettings(string settings, Guid userId) {
             if (userId != Guid.Empty) {
                 if (string.Compare(SettingLocation.FileSystem.ToString(), FrameworkSettings.UserSettingsLocation, StringComparison.OrdinalIgnoreCase) == 0) {
+                    // The lock is held for the whole write, so readers in other processes
+                    // never see a half-written file.
+                    AcquireFileLock();
                     try {
-                        // The lock is held for the whole write, so readers in other processes
-                        // never see a half-written file.
-                        AcquireFileLock();
-
                         // Write the settings to a settings file.
                         WriteSettingsToFile(settings);
                     }
@@ -294,7 +292,16 @@ namespace Dorrevia.MiniScada.BusinessLogic {
 
         private void AcquireFileLock() {
             // Waits up to 30000 ms (30 seconds) for another process to release the file.
-            FileAccessLockMutex.WaitOne(30000);
+            try {
+                if (!FileAccessLockMutex.WaitOne(30000))
+                    throw new TimeoutException("Timed out waiting for the user settings file lock.");
+            }
+            catch (AbandonedMutexException) {
+                // The wait took the mutex that a former owner never released, so it is released
+                // before the call fails.
+                FileAccessLockMutex.ReleaseMutex();
+                throw;
+            }
         }
 
         private void ReleaseFileLock() {
