@@ -222,7 +222,17 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
                         // the awaited work off the caller's synchronization context while
                         // GetResult blocks.
                         if (this.DeviceObject == null)
-                            this.DeviceObject = Task.Run(async () => await _protocolHelper.ReadDeviceProperties(this.Address, this.DeviceId)).GetAwaiter().GetResult();
+                        {
+                            try
+                            {
+                                this.DeviceObject = Task.Run(async () => await _protocolHelper.ReadDeviceProperties(this.Address, this.DeviceId)).GetAwaiter().GetResult();
+                            }
+                            catch
+                            {
+                                IsRefreshing = false;
+                                throw;
+                            }
+                        }
                     }
                 }
             }
@@ -262,11 +272,12 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
                         ( prop as IRead).Read();
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-                    // The first failing read ends the whole pass, but HasAlarm is still raised and
-                    // IsRefreshing is still cleared.
-                    break;
+                    // A failing read is logged and the pass goes on with the remaining properties.
+                    Logger.ToLog(ex, string.Format("Exception in Refresh! Message: {0}", ex.Message),
+                        TraceEventType.Error);
+                    continue;
                 }
             }
             // This is raised after every pass, whether alarms changed or not. SetAlarms raises it
@@ -707,9 +718,10 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             if (result)
             {
                 // On success the property list is rebuilt from scratch. Version now comes from the
-                // firmware property instead of the device object, and AllPropertiesRead stays as
-                // it was, so the next Refresh may read only volatile properties.
+                // firmware property instead of the device object, and AllPropertiesRead is cleared,
+                // so the next Refresh reads all properties.
                 FillProperties(this.Version, this.Model);
+                AllPropertiesRead = false;
                 SubscribeCOV(this.Version, this.Model);
             }
             return result;

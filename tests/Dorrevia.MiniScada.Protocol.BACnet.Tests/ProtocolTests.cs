@@ -72,6 +72,22 @@ namespace Dorrevia.MiniScada.Protocol.BACnet.Tests
         }
 
         [Fact]
+        public void AfterAWarmResetRefreshReadsNonVolatilePropertiesAgain()
+        {
+            using (var protocol = new VirtualProtocol(99, 1, 30, 1000, Definitions()))
+            {
+                var device = Search(protocol).Single();
+                device.Refresh();
+
+                Assert.True(device.WarmReset(protocol));
+                device.Refresh();
+
+                // T1 Unit is not refreshed always, so only a full read fills the rebuilt property.
+                Assert.Equal((uint)BacnetUnitsId.UNITS_DEGREES_CELSIUS, Property(device, 50012).Value);
+            }
+        }
+
+        [Fact]
         public void AlarmsAreRead()
         {
             using (var protocol = new VirtualProtocol(100, 1, 30, 1000, Definitions()))
