@@ -348,6 +348,9 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
 
         public bool Write(object value)
         {
+            // The write callback sends the stored value, so a new value is stored first.
+            if (value != null && !ReferenceEquals(value, Value))
+                _value.Value = ValueType != null ? Convert.ChangeType(value, ValueType) : value;
             // Blocks the caller until the write callback has returned its result.
             bool res = Task.Run(async () => await WriteSingleAsync(value)).GetAwaiter().GetResult();
             return res;
