@@ -352,12 +352,15 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
 
         public void BroadcastUpgrade(List<byte> firmwareData, ObservableCollection<IBootloaderDevice> devices, INotification<double> notification, INotification<string> firmwareUpgradeBusyContentNotification)
         {
-            devices.ToList().ForEach(async _ =>
+            Task.Run(async () =>
             {
-                _.Status = "Updating...";
-                await UpgradeOne(firmwareData, _, notification, 0, 0);
-                await Task.Delay(2000);
-            });
+                foreach (var _ in devices.ToList())
+                {
+                    _.Status = "Updating...";
+                    await UpgradeOne(firmwareData, _, notification, 0, 0);
+                    await Task.Delay(2000);
+                }
+            }).GetAwaiter().GetResult();
         }
 
         private async Task UpgradeOne(List<byte> firmwareData, IBootloaderDevice device, INotification<double> notification, double currentProgress, int devicesCount)
@@ -481,8 +484,9 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
                 // An array index of uint.MaxValue is the BACnet marker for the whole property, so
                 // no single array element is written.
                 var now = new BacnetPropertyValue { property = new BacnetPropertyReference((uint)property.PropertyIdentifier, uint.MaxValue), value = new List<BacnetValue> { property.BValue } };
-                LastOperationStatus = true;
-                return Task.Run(async () => await _wire.WriteProperty(property.BAddress, objectId, now)).GetAwaiter().GetResult();
+                var ret = Task.Run(async () => await _wire.WriteProperty(property.BAddress, objectId, now)).GetAwaiter().GetResult();
+                LastOperationStatus = ret;
+                return ret;
             }
             catch (Exception e1)
             {
