@@ -119,6 +119,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             {
                 IList<BacnetPropertyValue> value = new List<BacnetPropertyValue>();
                 int err = 0;
+                int read = 0;
                 foreach (BacnetReadAccessSpecification element in properties)
                 {
                     // Each object gets its own list, so results from one object never mix with
@@ -130,6 +131,8 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
                         // so one unreadable property does not hide the rest of the object.
                         if (!(await ReadProperty(adr, element.objectIdentifier, property_id.GetPropertyId(), value, uint.MaxValue)))
                             err++;
+                        else
+                            read++;
                         await Task.Delay(1);
                     }
                     // An object whose properties all failed to read is left out of values
@@ -143,12 +146,10 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
                         });
                     }
                 }
-                // Success is decided only by the last specification read, since value is replaced
-                // for each object. Example: the last object has 3 references, 2 read and 1 failed,
-                // but err also counts failures from earlier objects, so 2 read against 2 total
-                // errors returns false. An empty properties list leaves value empty and returns
+                // Success is decided by the properties read across all objects compared with the
+                // failures across all objects. An empty properties list reads nothing and returns
                 // false.
-                return value.Count > 0 && value.Count > err;
+                return read > 0 && read > err;
             }
             catch (Exception ex)
             {
