@@ -81,6 +81,11 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             }
             catch (Exception e)
             {
+                if (_wire == null && _bacnet_client != null)
+                {
+                    try { _bacnet_client.Dispose(); } catch { }
+                    _bacnet_client = null;
+                }
                 throw new Exception(string.Format("Error while opening connection on port {0}. Message: {1}", _portName, e.Message), e);
             }
         }
@@ -503,6 +508,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             catch (Exception e1)
             {
                 var strerror = e1.Message;
+                Logger.ToLog(e1, "Exception in SubscribeAlarm! Message: " + strerror, TraceEventType.Error);
             }
 
         }

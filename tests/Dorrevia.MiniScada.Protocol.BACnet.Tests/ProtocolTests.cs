@@ -131,6 +131,18 @@ namespace Dorrevia.MiniScada.Protocol.BACnet.Tests
             }
         }
 
+        [Fact]
+        public void OpenOnAPortWithNoDeviceLeavesTheProtocolInactive()
+        {
+            var portName = Path.Combine(Path.GetTempPath(), "no-such-port");
+            using (var protocol = new Protocol(portName, 38400, 8, Parity.None, StopBits.One, 200, 1000, 1, 3, Definitions()))
+            {
+                Assert.ThrowsAny<Exception>(() => protocol.Open());
+
+                Assert.False(protocol.IsActive());
+            }
+        }
+
         private sealed class Reporter<T> : IProgress<T>
         {
             public readonly List<T> Items = new List<T>();
