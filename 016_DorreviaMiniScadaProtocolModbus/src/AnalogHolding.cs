@@ -94,7 +94,7 @@ namespace Dorrevia.MiniScada.Protocol.Modbus
                 // Convert.ToSingle accepts any convertible number or numeric string, unlike the
                 // direct casts in the other methods.
                 ushort[] buffer = DataConvert.FromFloat(Convert.ToSingle(value), Device.BigEndian);
-                await Device.Modbus.WriteSingleRegisterAsync((byte)Device.Address, (ushort)Address, buffer[0]);
+                await Task.Run(() => Device.Modbus.WriteMultipleRegisters((byte)Device.Address, (ushort)Address, buffer));
                 // Only a device rejection is caught here; any other exception propagates to the
                 // awaiting caller.
                 SetValue(value);
