@@ -105,7 +105,10 @@ namespace Dorrevia.MiniScada.Protocol.Modbus
             try
             {
                 ushort[] buffer = (length == 1) ? DataConvert.FromWord((int)value) : DataConvert.FromInt32((int)value, Device.BigEndian);
-                await Device.Modbus.WriteSingleRegisterAsync((byte)Device.Address, (ushort)Address, buffer[0]);
+                if (buffer.Length == 1)
+                    await Device.Modbus.WriteSingleRegisterAsync((byte)Device.Address, (ushort)Address, buffer[0]);
+                else
+                    await Task.Run(() => Device.Modbus.WriteMultipleRegisters((byte)Device.Address, (ushort)Address, buffer));
                 SetValue(value);
             }
             catch (global::Modbus.SlaveException ex)
@@ -131,7 +134,10 @@ namespace Dorrevia.MiniScada.Protocol.Modbus
             try
             {
                 ushort[] buffer = (length == 1) ? DataConvert.FromWord((int)value) : DataConvert.FromInt32((int)value, Device.BigEndian);
-                Device.Modbus.WriteSingleRegister((byte)Device.Address, (ushort)Address, buffer[0]);
+                if (buffer.Length == 1)
+                    Device.Modbus.WriteSingleRegister((byte)Device.Address, (ushort)Address, buffer[0]);
+                else
+                    Device.Modbus.WriteMultipleRegisters((byte)Device.Address, (ushort)Address, buffer);
                 SetValue(value);
                 // Dependent points are refreshed here because SetValue alone does not trigger
                 // their read.
