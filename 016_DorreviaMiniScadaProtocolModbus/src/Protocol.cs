@@ -469,9 +469,9 @@ namespace Dorrevia.MiniScada.Protocol.Modbus
 
 
         /// <summary>
-        /// Returns true only once the update register reads 3. Any value other than 2 first gets 1
-        /// written (unless already 1), then 2, and is then polled. The 5000 ms transport read
-        /// timeout stays in effect after return.
+        /// Returns true only once the update register reads 3. Any value other than 1 or 2 first gets
+        /// 1 written, then 2 (a 1 gets only 2 and a 2 nothing); the register is then polled. The
+        /// 5000 ms transport read timeout stays in effect after return.
         /// </summary>
         public bool Prepare(IBootloaderDevice device)
         {
@@ -495,11 +495,11 @@ namespace Dorrevia.MiniScada.Protocol.Modbus
                 return true;
             }
 
-            if (data[0] != 2)
+            if (data[0] != 3)
             {
                 try
                 {
-                    if (data[0] != 1)
+                    if (data[0] != 1 && data[0] != 2)
                     {
                         // Writes are retried 200 ms apart, and a final failure lands in the catch
                         // below.
@@ -508,10 +508,13 @@ namespace Dorrevia.MiniScada.Protocol.Modbus
                             .Times(5)
                             .Execute();
                     }
-                    Retry.Do(() => WriteSingleRegister(Convert.ToByte(device.Id), ModbusDefinitions.UpdateParameter, 2))
-                        .Interval(TimeSpan.FromMilliseconds(200))
-                        .Times(5)
-                        .Execute();
+                    if (data[0] != 2)
+                    {
+                        Retry.Do(() => WriteSingleRegister(Convert.ToByte(device.Id), ModbusDefinitions.UpdateParameter, 2))
+                            .Interval(TimeSpan.FromMilliseconds(200))
+                            .Times(5)
+                            .Execute();
+                    }
                 }
                 catch (Exception e)
                 {
