@@ -242,8 +242,6 @@ namespace Dorrevia.MiniScada.Protocol.Modbus
                 object converted = (value is NovoConUnit)
                     ? prop.GetKnownValueId(NovoConConstants.NovoConUnitStringValues[(NovoConUnit)(object)value])
                     : Convert.ChangeType(value, prop.ValueType, CultureInfo.InvariantCulture);
-                // Write sends every register of the value; WriteSingle would send only the first
-                // register of a text.
                 return ((IWrite)prop).Write(converted);
             }
             catch (Exception ex)

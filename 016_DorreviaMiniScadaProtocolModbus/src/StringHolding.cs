@@ -91,10 +91,7 @@ namespace Dorrevia.MiniScada.Protocol.Modbus
             try
             {
                 ushort[] buffer = DataConvert.FromString((string)value, MaxLength, Device.BigEndian);
-                // Only the first encoded register is sent by the single-register function.
-                ushort word = buffer[0];
-                await Device.Modbus.WriteSingleRegisterAsync((byte)Device.Address, (ushort)Address, word);
-                // The full string is stored locally even though one register was written.
+                await Task.Run(() => Device.Modbus.WriteMultipleRegisters((byte)Device.Address, (ushort)Address, buffer));
                 SetValue(value);
             }
             catch (global::Modbus.SlaveException ex)
@@ -111,8 +108,7 @@ namespace Dorrevia.MiniScada.Protocol.Modbus
             try
             {
                 ushort[] buffer = DataConvert.FromString((string)value, MaxLength, Device.BigEndian);
-                ushort word = buffer[0];
-                Device.Modbus.WriteSingleRegister((byte)Device.Address, (ushort)Address, word);
+                Device.Modbus.WriteMultipleRegisters((byte)Device.Address, (ushort)Address, buffer);
                 SetValue(value);
             }
             catch (global::Modbus.SlaveException ex)
