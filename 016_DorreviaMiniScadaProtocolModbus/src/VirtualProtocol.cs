@@ -386,22 +386,21 @@ namespace Dorrevia.MiniScada.Protocol.Modbus
                     WriteSingle(pair.Value, 0x8202, DataConvert.FromFloat(DataConvert.ToFloat(ReadMultiple(pair.Value, 0x8202, 2), true) + rnd.Next(-3, 3), true));
 
                     WriteSingle(pair.Value, 0x8202, DataConvert.FromFloat(DataConvert.ToFloat(ReadMultiple(pair.Value, 0x8202, 2), true) + rnd.Next(-3, 3), true));
-                    WriteSingle(pair.Value, 0x8404, DataConvert.FromInt32(DataConvert.ToInt32(ReadMultiple(pair.Value, 0x8202, 2), true) + rnd.Next(-3, 3), true));
+                    WriteSingle(pair.Value, 0x8404, DataConvert.FromInt32(DataConvert.ToInt32(ReadMultiple(pair.Value, 0x8404, 2), true) + rnd.Next(-3, 3), true));
                     int x = rnd.Next(-3, 3);
                     // Forces a nonzero change for this register: a draw of 0 becomes 1, so x is
                     // one of -3, -2, -1, 1 or 2.
                     if (x == 0) x = 1;
-                    // Every value in this block is derived from the two registers at 0x8202,
-                    // interpreted as a float or as an int, rather than from the register that is
-                    // written.
-                    WriteSingle(pair.Value, 0x81C2, DataConvert.FromInt32(DataConvert.ToInt32(ReadMultiple(pair.Value, 0x8202, 2), true) + x, true));
-                    WriteSingle(pair.Value, 0x81C4, DataConvert.FromInt32(DataConvert.ToInt32(ReadMultiple(pair.Value, 0x8202, 2), true) + rnd.Next(-3, 3), true));
-                    WriteSingle(pair.Value, 0x8200, DataConvert.FromInt32(DataConvert.ToInt32(ReadMultiple(pair.Value, 0x8202, 2), true) + rnd.Next(-3, 3), true));
+                    // Every float value in this block is derived from the two registers at 0x8202,
+                    // while every int value is derived from the register that is written.
+                    WriteSingle(pair.Value, 0x81C2, DataConvert.FromInt32(DataConvert.ToInt32(ReadMultiple(pair.Value, 0x81C2, 2), true) + x, true));
+                    WriteSingle(pair.Value, 0x81C4, DataConvert.FromInt32(DataConvert.ToInt32(ReadMultiple(pair.Value, 0x81C4, 2), true) + rnd.Next(-3, 3), true));
+                    WriteSingle(pair.Value, 0x8200, DataConvert.FromInt32(DataConvert.ToInt32(ReadMultiple(pair.Value, 0x8200, 2), true) + rnd.Next(-3, 3), true));
                     WriteSingle(pair.Value, 0x81C0, DataConvert.FromFloat(DataConvert.ToFloat(ReadMultiple(pair.Value, 0x8202, 2), true) + rnd.Next(-3, 3), true));
                     WriteSingle(pair.Value, 0x8206, DataConvert.FromFloat(DataConvert.ToFloat(ReadMultiple(pair.Value, 0x8202, 2), true) + rnd.Next(-3, 3), true));
                     WriteSingle(pair.Value, 0x8402, DataConvert.FromFloat(DataConvert.ToFloat(ReadMultiple(pair.Value, 0x8202, 2), true) + rnd.Next(-3, 3), true));
-                    WriteSingle(pair.Value, 0x8208, DataConvert.FromInt32(DataConvert.ToInt32(ReadMultiple(pair.Value, 0x8202, 2), true) + rnd.Next(-3, 3), true));
-                    WriteSingle(pair.Value, 0x8208, DataConvert.FromInt32(DataConvert.ToInt32(ReadMultiple(pair.Value, 0x8202, 2), true) + rnd.Next(-3, 3), true));
+                    WriteSingle(pair.Value, 0x8208, DataConvert.FromInt32(DataConvert.ToInt32(ReadMultiple(pair.Value, 0x8208, 2), true) + rnd.Next(-3, 3), true));
+                    WriteSingle(pair.Value, 0x8208, DataConvert.FromInt32(DataConvert.ToInt32(ReadMultiple(pair.Value, 0x8208, 2), true) + rnd.Next(-3, 3), true));
 
                 }
             }
