@@ -43,11 +43,18 @@ namespace Dorrevia.MiniScada.Protocol.Refresher
                 IDevice device;
                 if (devices.TryDequeue(out device))
                 {
-                    // This is raised before RefreshAlarms and on the worker thread, so handlers
-                    // delay the refresh.
-                    OnDeviceRefresh?.Invoke(this, new DeviceRefreshEventArgs(device.Id));
-                    if (device.RefreshAlarms())
-                    { } //refresh alarms
+                    try
+                    {
+                        // This is raised before RefreshAlarms and on the worker thread, so handlers
+                        // delay the refresh.
+                        OnDeviceRefresh?.Invoke(this, new DeviceRefreshEventArgs(device.Id));
+                        if (device.RefreshAlarms())
+                        { } //refresh alarms
+                    }
+                    catch (Exception ex)
+                    {
+                        Logger.ToLog(ex);
+                    }
                     devices.Enqueue(device);
                 }
             }
@@ -129,7 +136,10 @@ namespace Dorrevia.MiniScada.Protocol.Refresher
         {
             var emptyQueue = new ConcurrentQueue<IDevice>();
             // This swaps the queue atomically. The devices that were removed are not disposed.
-            _ = Interlocked.Exchange(ref devices, emptyQueue);
+            lock (devices)
+            {
+                _ = Interlocked.Exchange(ref devices, emptyQueue);
+            }
         }
 
         protected virtual void Dispose(bool disposing)
@@ -139,7 +149,7 @@ namespace Dorrevia.MiniScada.Protocol.Refresher
                 if (disposing)
                 {
                     StopRefresh();
-                    if (devices.TryDequeue(out var device))
+                    while (devices.TryDequeue(out var device))
                     {
                         device.Dispose();
                         device = null;
