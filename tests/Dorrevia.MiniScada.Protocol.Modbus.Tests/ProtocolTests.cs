@@ -4,8 +4,10 @@ using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Dorrevia.MiniScada.Exceptions;
 using Dorrevia.MiniScada.Interface;
+using Dorrevia.MiniScada.Protocol.Refresher;
 using Dorrevia.MiniScada.Utilities.PropertiesXml;
 using Xunit;
 
@@ -98,6 +100,137 @@ namespace Dorrevia.MiniScada.Protocol.Modbus.Tests
                 Assert.Empty(Search(protocol));
                 Assert.False(protocol.Active);
             }
+        }
+
+        [Fact]
+        public async Task AnalogPointWrittenAsyncReachesBothRegisters()
+        {
+            using (var protocol = new VirtualProtocol(100, 1, 1, 30, 1000, Definitions()))
+            {
+                var device = Search(protocol).Single();
+
+                Assert.True(await ((IWrite)device.Properties.Single(p => p.Address == 32796)).WriteSingleAsync(123.456));
+                Assert.Equal(123.456, device.GetProperty<double>(NovoConProperty.HeatingDesignFlow, true), 3);
+            }
+        }
+
+        [Fact]
+        public async Task LongPointWrittenSingleReachesBothRegisters()
+        {
+            using (var protocol = new VirtualProtocol(100, 1, 1, 30, 1000, Definitions()))
+            {
+                var device = Search(protocol).Single();
+                var point = (IWrite)device.Properties.Single(p => p.Address == 33280);
+
+                Assert.True(point.WriteSingle(70000));
+                Assert.Equal(70000, device.GetProperty<int>(NovoConProperty.FlowRateSetpoint, true));
+                Assert.True(await point.WriteSingleAsync(80000));
+                Assert.Equal(80000, device.GetProperty<int>(NovoConProperty.FlowRateSetpoint, true));
+            }
+        }
+
+        [Fact]
+        public async Task TextPointWrittenSingleReachesEveryRegister()
+        {
+            using (var protocol = new VirtualProtocol(100, 1, 1, 30, 1000, Definitions()))
+            {
+                var device = Search(protocol).Single();
+                var point = (IWrite)device.Properties.Single(p => p.Address == 33056);
+
+                Assert.True(point.WriteSingle("Valve 7"));
+                Assert.Equal("Valve 7", device.GetProperty<string>(NovoConProperty.DeviceName, true));
+                Assert.True(await point.WriteSingleAsync("Valve 8"));
+                Assert.Equal("Valve 8", device.GetProperty<string>(NovoConProperty.DeviceName, true));
+            }
+        }
+
+        [Fact]
+        public void PrepareWaitsForADeviceAlreadyPreparingItsFlash()
+        {
+            using (var protocol = new UpdateRegister(2, 3))
+            {
+                Assert.True(protocol.Prepare(new BootloaderDevice { Id = 1 }));
+                Assert.Empty(protocol.Written);
+            }
+        }
+
+        [Fact]
+        public void RefresherGoesOnAfterARefreshThrows()
+        {
+            using (var protocol = new VirtualProtocol(100, 1, 1, 30, 1000, Definitions()))
+            using (var refresher = new DeviceRefresher(10))
+            using (var refreshedAgain = new ManualResetEventSlim())
+            {
+                var calls = 0;
+                refresher.OnDeviceRefresh = (sender, e) =>
+                {
+                    if (Interlocked.Increment(ref calls) == 1)
+                        throw new InvalidOperationException();
+                    refreshedAgain.Set();
+                };
+                refresher.AddDevice(Search(protocol).Single());
+
+                Assert.True(refreshedAgain.Wait(TimeSpan.FromSeconds(10)));
+            }
+        }
+
+        [Fact]
+        public void RefresherDropsADeviceClearedWhileItIsRefreshed()
+        {
+            using (var protocol = new VirtualProtocol(100, 1, 1, 30, 1000, Definitions()))
+            using (var refresher = new DeviceRefresher(10))
+            using (var refreshing = new ManualResetEventSlim())
+            {
+                var calls = 0;
+                refresher.OnDeviceRefresh = (sender, e) =>
+                {
+                    if (Interlocked.Increment(ref calls) == 1)
+                    {
+                        refreshing.Set();
+                        Thread.Sleep(300);
+                    }
+                };
+                refresher.AddDevice(Search(protocol).Single());
+
+                Assert.True(refreshing.Wait(TimeSpan.FromSeconds(10)));
+                refresher.Clear();
+                Thread.Sleep(500);
+                Assert.Equal(1, calls);
+            }
+        }
+
+        /// <summary>
+        /// A device whose firmware update register reads the given values in turn; writes are only recorded.
+        /// </summary>
+        private sealed class UpdateRegister : Protocol
+        {
+            private readonly Queue<ushort> reads;
+            public readonly List<ushort> Written = new List<ushort>();
+
+            public UpdateRegister(params ushort[] reads)
+                : base("/dev/ttyMiniScadaNone", 19200, 8, Parity.None, StopBits.One, 200, 1, 1, 1000, Definitions())
+            {
+                this.reads = new Queue<ushort>(reads);
+            }
+
+            public override void SetReadTimeout(int readTimeout)
+            {
+            }
+
+            public override ushort[] ReadHoldingRegisters(byte device, ushort register, ushort length = 1) => new[] { reads.Dequeue() };
+
+            public override void WriteSingleRegister(byte device, ushort register, ushort buffer) => Written.Add(buffer);
+        }
+
+        private sealed class BootloaderDevice : IBootloaderDevice
+        {
+            public int Id { get; set; }
+            public IDevice Device { get; set; }
+            public bool AllowUpdate { get; set; }
+            public bool IsPreparedForUpdate { get; set; }
+            public string Status { get; set; }
+            public string FirmwareVersion { get; set; }
+            public bool IsVersionCompatible(IList<INovoconFirmwareVersion> forbiddenVersions) => true;
         }
 
         private sealed class Reporter<T> : IProgress<T>
