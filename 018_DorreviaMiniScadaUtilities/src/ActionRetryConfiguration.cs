@@ -30,29 +30,33 @@ namespace Dorrevia.MiniScada.Utilities
 
         private void Execute(Action action, int? times, TimeSpan? interval)
         {
-            try
+            while (true)
             {
-                action();
-                return;
-            }
-            catch (Exception e)
-            {
-                _exceptions.Add(e);
-            }
+                try
+                {
+                    action();
+                    return;
+                }
+                catch (Exception e)
+                {
+                    _exceptions.Add(e);
+                }
 
-            // times counts the remaining attempts including this one. Times(3) tries at most three
-            // times and sleeps twice when an interval is set.
-            if (times.HasValue && times.Value <= 1)
-            {
-                if (_exceptions.Count > 0)
-                    throw new AggregateException(_exceptions);
-            }
-            else
-            {
-                if (times.HasValue && interval.HasValue)
-                    Thread.Sleep(interval.Value);
+                // times counts the remaining attempts including this one. Times(3) tries at most three
+                // times and sleeps twice when an interval is set.
+                if (times.HasValue && times.Value <= 1)
+                {
+                    if (_exceptions.Count > 0)
+                        throw new AggregateException(_exceptions);
+                    return;
+                }
+                else
+                {
+                    if (interval.HasValue)
+                        Thread.Sleep(interval.Value);
 
-                Execute(action, times - 1, interval);
+                    times = times - 1;
+                }
             }
         }
 

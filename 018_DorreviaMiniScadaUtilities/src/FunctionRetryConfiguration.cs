@@ -33,32 +33,35 @@ namespace Dorrevia.MiniScada.Utilities
 
         private TResult Execute(Func<TResult> action, int? times, TimeSpan? interval)
         {
-            bool failed = false;
-            TResult result = default(TResult);
-            try
+            while (true)
             {
-                result = action();
-                if (_condition == null || _condition(result))
+                bool failed = false;
+                TResult result = default(TResult);
+                try
+                {
+                    result = action();
+                    if (_condition == null || _condition(result))
+                        return result;
+                }
+                catch (Exception e)
+                {
+                    failed = true;
+                    _exceptions.Add(e);
+                }
+
+                // times counts the remaining attempts including this one, as in ActionRetryConfiguration.
+                if (times.HasValue && times.Value <= 1)
+                {
+                    if (failed)
+                        throw new AggregateException(_exceptions);
                     return result;
-            }
-            catch (Exception e)
-            {
-                failed = true;
-                _exceptions.Add(e);
-            }
+                }
 
-            // times counts the remaining attempts including this one, as in ActionRetryConfiguration.
-            if (times.HasValue && times.Value <= 1)
-            {
-                if (failed)
-                    throw new AggregateException(_exceptions);
-                return result;
+                if (interval.HasValue)
+                    Thread.Sleep(interval.Value);
+
+                times = times - 1;
             }
-
-            if (times.HasValue && interval.HasValue)
-                Thread.Sleep(interval.Value);
-
-            return Execute(action, times - 1, interval);
         }
 
         /// <summary>
