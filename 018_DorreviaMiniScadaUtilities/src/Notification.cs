@@ -20,7 +20,11 @@ namespace Dorrevia.MiniScada.Utilities
 
 			// Handlers are raised from a copy, so a handler may call Register or Unregister
 			// without breaking the loop.
-			EventHandlerEntryBase[] eventHandlers = _eventHandlers.ToArray();
+			EventHandlerEntryBase[] eventHandlers;
+			lock (_eventHandlersLock)
+			{
+				eventHandlers = _eventHandlers.ToArray();
+			}
 			foreach (EventHandlerEntryBase eventHandler in eventHandlers)
 			{
 				eventHandler.Raise(args);
