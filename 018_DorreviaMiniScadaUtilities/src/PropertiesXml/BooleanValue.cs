@@ -24,7 +24,7 @@ namespace Dorrevia.MiniScada.Utilities.PropertiesXml
     /// <summary>
     /// Throws if val is not a boxed bool.
     /// </summary>
-    public void SetValue(object val)
+    public override void SetValue(object val)
     {
       Value = (bool)val;
     }
