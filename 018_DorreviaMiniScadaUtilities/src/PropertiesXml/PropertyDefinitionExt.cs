@@ -185,8 +185,8 @@ namespace Dorrevia.MiniScada.Utilities.PropertiesXml
       Selector = data[2];
       Name = data[3];
       Description = data[4];
-      // With exactly five fields, data[5] is out of range and throws IndexOutOfRangeException.
-      DescriptionOfUsage = data[5];
+      // With exactly five fields, there is no data[5] and the usage description stays null.
+      DescriptionOfUsage = data.Length >= 6 ? data[5] : null;
       BacnetObjectType = 0;
       BacnetObjectInstance = 0;
       BacnetPropertyIdentifier = 0;
