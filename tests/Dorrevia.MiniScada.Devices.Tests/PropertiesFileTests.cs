@@ -69,5 +69,14 @@ namespace Dorrevia.MiniScada.Devices.Tests
 
             Assert.Equal(new ushort[] { 2, 3, 4, 5 }, data.FilterBACnet().Properties.Select(d => d.Address));
         }
+
+        [Fact]
+        public void ConfigurationLine_WithFiveFields_Loads()
+        {
+            string[] line = { "1.0", "99.99", "32768", "Design Flow", "Design Flow" };
+
+            Assert.Null(new PropertyDefinition(line).DescriptionOfUsage);
+            Assert.Null(new PropertyDefinitionExt(line).DescriptionOfUsage);
+        }
     }
 }

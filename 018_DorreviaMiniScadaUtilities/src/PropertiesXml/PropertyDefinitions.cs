@@ -171,8 +171,8 @@ namespace Dorrevia.MiniScada.Utilities.PropertiesXml
       Selector = data[2];
       Name = data[3];
       Description = data[4];
-      // With exactly five fields, this index is out of range and throws.
-      DescriptionOfUsage = data[5];
+      // With exactly five fields, there is no data[5] and the usage description stays null.
+      DescriptionOfUsage = data.Length >= 6 ? data[5] : null;
       // Model is empty for entries built from a configuration line.
       Model = "";
     }
