@@ -731,7 +731,7 @@ namespace Dorrevia.MiniScada.WinUI.Common.Models
                         // An empty property name means every property may have changed. It routes
                         // the finished read through Device_PropertyChanged, which copies the
                         // device values into the fields on the UI thread.
-                        Device_PropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(String.Empty));
+                        Device_PropertyChanged(Valve, new System.ComponentModel.PropertyChangedEventArgs(String.Empty));
 
                         lock (_limiter)
                             _limiter.StopRefresh();
@@ -1029,7 +1029,7 @@ namespace Dorrevia.MiniScada.WinUI.Common.Models
                 {
                     Clean();
 
-                    base.Dispose();
+                    base.Dispose(disposing);
                 }
 
                 disposedValue = true;
