@@ -82,6 +82,18 @@ namespace Dorrevia.MiniScada.WinUI.Common.Tests
         }
 
         [Fact]
+        public void DeselectingTheValve_TakesItOffTheUpgrade()
+        {
+            _service.Valves.Bootloader.Firmware = new NovoconFirmware { Version = new NovoconFirmwareVersion(4, 11) };
+
+            ValveModel model = Select(3, 1);
+            model.SelectedValve = null;
+
+            // Only the checked valve is left to upgrade.
+            Assert.Equal(new[] { 1 }, model.Bootloader.Devices.Select(d => d.Id));
+        }
+
+        [Fact]
         public void OperationTab_WritesSetpointModeAndOutputToTheSelectedValve_AndRelinquishes()
         {
             MeasurementModel measurements = Select(1).ValveMeasurements;

@@ -112,6 +112,10 @@ namespace Dorrevia.MiniScada.WinUI.Common.Models
                         // On deselection only the property list is emptied; measurements and
                         // configuration keep the last valve.
                         ValveProperties.ValveProperties.Clear();
+
+                        Bootloader.SelectedAndCheckedValvesChange(
+                            CheckedValves.Select(i => i.Valve),
+                            null);
                     }
 
                     _selectedValveItemChanged.NotifyObservers();
