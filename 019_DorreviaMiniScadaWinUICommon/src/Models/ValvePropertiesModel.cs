@@ -97,6 +97,11 @@ namespace Dorrevia.MiniScada.WinUI.Common.Models
         /// </summary>
         private void ClearProperties()
         {
+            foreach (var property in ValveProperties)
+            {
+                property.Dispose();
+            }
+
             ValveProperties.Clear();
         }
 
