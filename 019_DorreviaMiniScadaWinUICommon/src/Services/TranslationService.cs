@@ -307,10 +307,10 @@ namespace Dorrevia.MiniScada.WinUI.Common.Services
         private void NotifyLocaleChanged()
         {
             // A locale change also re-applies the saved program language, but only once options
-            // are available.
+            // are available and a program language is saved.
             _localeChanged.NotifyObservers();
 
-            if (AppOptionsService != null)
+            if (AppOptionsService != null && AppOptionsService.GeneralOptions.ProgramLanguage != null)
             {
                 Options_ProgramLanguageChanged();
             }
