@@ -19,12 +19,17 @@ namespace Dorrevia.MiniScada.WinUI.Common
          IsBusy = true;
          CurrentProgress = 0;
 
-         // Do the actual process. "Background" is meant to finish all the pending databinding things
-         Application.Current.Dispatcher.Invoke(action, DispatcherPriority.Background);
-
-         // These resets are skipped if the action throws, leaving IsBusy true.
-         IsBusy = false;
-         CurrentProgress = 1;
+         try
+         {
+            // Do the actual process. "Background" is meant to finish all the pending databinding things
+            Application.Current.Dispatcher.Invoke(action, DispatcherPriority.Background);
+         }
+         finally
+         {
+            // These resets run even if the action throws.
+            IsBusy = false;
+            CurrentProgress = 1;
+         }
       }
 
       public static void Progress(Action action)
@@ -48,9 +53,8 @@ namespace Dorrevia.MiniScada.WinUI.Common
             if (_IsBusy != value)
             {
                _IsBusy = value;
-               // Raising the event with no subscriber throws NullReferenceException, so a handler
-               // must be attached before any state change.
-               IsBusyChange.Invoke(null, null);
+               // The event is raised only when a handler is attached.
+               IsBusyChange?.Invoke(null, null);
             }
          }
       }
@@ -66,8 +70,8 @@ namespace Dorrevia.MiniScada.WinUI.Common
             if (_currentProgress != value)
             {
                _currentProgress = value;
-               // The same rule holds here: with no subscriber attached, this call throws.
-               IsProgressChange.Invoke(null, null);
+               // The same rule holds here: the event is raised only when a handler is attached.
+               IsProgressChange?.Invoke(null, null);
             }
          }
       }
