@@ -2305,8 +2305,8 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main
             // refresh.
             IsBACnet = AppOptionsService.GeneralOptions.Protocol == CommunicationProtocol.BACnet;
 
-            // The whole refresh depends on a selected valve. Without one, only IsBACnet is updated
-            // and every other displayed value keeps its last state.
+            // The whole refresh depends on a selected valve. Without one, only IsBACnet and
+            // IsDeviceSelected are updated and every other displayed value keeps its last state.
             if (ValveModel.SelectedValve != null)
             {
                 ValveId = ValveModel.SelectedValve.ValveId;
@@ -2436,6 +2436,10 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main
 
                 // This runs inside the selected-valve branch, so here it can only set true.
                 IsDeviceSelected = this._deviceService.Valves.SelectedValve != null;
+            }
+            else
+            {
+                IsDeviceSelected = false;
             }
 
             // Always reached, even when no valve is selected, so IsRefreshing does not stay set.
