@@ -268,6 +268,9 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main.Ribbon
                 catch (Exception ex)
                 {
                     string message = ex.Message;
+                    Logger.ToLog(ex);
+                    SetActionsEnabled(true);
+                    _dialogService.ShowMessage(message);
                 }
             }
 
@@ -416,6 +419,7 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main.Ribbon
                     if (dialog.ShowDialog() == true)
                     {
                         //--- For Multidevices ---
+                        var completion = new TaskCompletionSource<bool>();
                         StateManager.Process(async () =>
                         {
                             if (CheckedDevicesAction())
@@ -427,7 +431,9 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main.Ribbon
                             else status = await _deviceService.ExportSettingsAsync(dialog.SettingName, false);
 
                             StateManager.IsBusy = false;
+                            completion.TrySetResult(status);
                         });
+                        await completion.Task;
                     
                         if (status)  _dialogService.ShowMessage("Export was finished successfully!");
                         else         _dialogService.ShowMessage("Export was not successfully finished. Please check log file.");
