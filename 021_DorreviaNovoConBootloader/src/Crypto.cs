@@ -41,6 +41,10 @@ namespace Dorrevia.NovoCon.Bootloader
                 Key = SetKey;
                 IV = SetIV;
 
+                aesAlg.Key = Key;
+                encryptor.Dispose();
+                encryptor = aesAlg.CreateEncryptor(Key, IV);
+
                 return true;
             }
         }
@@ -75,6 +79,7 @@ namespace Dorrevia.NovoCon.Bootloader
             using (Aes aesAlg = Aes.Create())
             {
                 aesAlg.Mode = CipherMode.CBC;
+                aesAlg.Padding = PaddingMode.None;
                 ICryptoTransform decryptor = aesAlg.CreateDecryptor(Key, IV);
                 decryptor.TransformBlock(byte_to_decrypt, 0, 128, bytes, 0);
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Text;
 using Dorrevia.NovoCon.Bootloader;
 using Dorrevia.NovoCon.Bootloader.Firmware;
@@ -58,6 +59,25 @@ namespace Dorrevia.MiniScada.Devices.Tests
             Assert.Equal(new[] { 0, 242 }, secondFile.Select(p => (int)p.RecordNumber));
             Assert.Equal(new[] { 121, 30 }, secondFile.Select(p => (int)p.RecordLength));
             Assert.Equal(ModbusDefinitions.FileSize + 302, packets.Sum(p => p.RecordData.Length));
+        }
+
+        [Fact]
+        public void Crypto_EncryptsWithTheKeySetLast_AndDecryptsTheWholePacket()
+        {
+            byte[] iv = new byte[16], key = Enumerable.Repeat((byte)7, 16).ToArray();
+            byte[] packet = Enumerable.Range(0, 128).Select(i => (byte)(i + 1)).ToArray();
+
+            var crypto = new Crypto(iv, new byte[16]);
+            crypto.SetParameters(iv, key);
+            Assert.Equal(new Crypto(iv, key).Encrypt_Aes(packet), crypto.Encrypt_Aes(packet));
+
+            byte[] cipher;
+            using (Aes aes = Aes.Create())
+            {
+                aes.Padding = PaddingMode.None;
+                cipher = aes.CreateEncryptor(key, iv).TransformFinalBlock(packet, 0, 128);
+            }
+            Assert.Equal(packet, crypto.Decrypt_Aes(cipher));
         }
     }
 }
