@@ -46,11 +46,11 @@ namespace Dorrevia.MiniScada.WinUI
         public void InitializeServices(string serviceName)
         {
             // A null name, or a name not ending in ".DeviceService", does nothing. The filter
-            // below also matches names like "FooDeviceService", and each call initializes them
-            // again.
+            // below matches the same services skipped by the general call, and each call
+            // initializes them again.
             if (serviceName != null && serviceName.EndsWith(".DeviceService"))
             {
-                foreach (IService service in this._services.Values.Where(x => x.ToString().EndsWith("DeviceService")))
+                foreach (IService service in this._services.Values.Where(x => x.ToString().EndsWith(".DeviceService")))
                 {
                     service.SetDependencies(this);
                     service.Initialize();
