@@ -563,7 +563,7 @@ namespace Dorrevia.MiniScada.WinUI.Common.Models
                             AllValuesRead = true; //AV2: Added to indicate that new values are read from the valve.
 
                             //force update on UI - check UI for new values
-                            Device_PropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(""));
+                            Device_PropertyChanged(Valve, new System.ComponentModel.PropertyChangedEventArgs(""));
 
                             lock (_limiter)
                             {
