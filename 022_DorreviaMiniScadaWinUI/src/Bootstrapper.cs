@@ -248,7 +248,7 @@ namespace Dorrevia.MiniScada.WinUI
                     appOptionsService.GeneralOptions.Protocol = csDialog.ViewModel.Protocol;
                     _protocol = csDialog.ViewModel.Protocol;
                     
-                    // The task is not awaited, so faults from the search are not observed here.
+                    // The task is not awaited; SearchDevicesAsync handles faults of the search.
                     Task.Run(() => SearchDevicesAsync());
                 }
                 else
@@ -266,12 +266,22 @@ namespace Dorrevia.MiniScada.WinUI
 
         private async Task SearchDevicesAsync()
         {
-            ServiceLocator.InitializeServices(".DeviceService");
-            IDeviceService deviceService = ServiceLocator.GetService<IDeviceService>();
-            // Without a device service, no search runs and IsGetDataEnabled stays unchanged.
-            if (deviceService != null)
+            try
             {
-                await deviceService.SearchDevices(() => ApplicationRibbonTabViewModel.Instance.IsGetDataEnabled = true);
+                ServiceLocator.InitializeServices(".DeviceService");
+                IDeviceService deviceService = ServiceLocator.GetService<IDeviceService>();
+                // Without a device service, no search runs and IsGetDataEnabled stays unchanged.
+                if (deviceService != null)
+                {
+                    await deviceService.SearchDevices(() => ApplicationRibbonTabViewModel.Instance.IsGetDataEnabled = true);
+                }
+            }
+            catch (Exception ex)
+            {
+                // A failed search is logged and shown, and Get Data is enabled again for a retry.
+                Logger.ToLog(ex);
+                Application.Current.Dispatcher.Invoke(() => ApplicationRibbonTabViewModel.Instance.IsGetDataEnabled = true);
+                ServiceLocator.GetService<IDialogService>().ShowMessage(ex.Message);
             }
         }
         #endregion
