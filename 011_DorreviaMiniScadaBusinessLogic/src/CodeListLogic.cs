@@ -82,7 +82,7 @@ namespace Dorrevia.MiniScada.BusinessLogic
                 }
 
                 // This list is selected by register address rather than by name.
-                foreach (PropertyDefinition x in _properties.Properties.Where(i => i.Address.Equals((ushort)32811)))
+                foreach (PropertyDefinition x in _properties.Properties.Where(i => i.Address.Equals((ushort)ModbusRegisterAddress.CO6CommandAndStatusId)))
                 {
                     var range = new NovoConSupportVersionRange(x.MinVersion, x.MaxVersion, x.Model);
                     var outer = new System.Collections.Generic.List<UnitCodeListEntity>();

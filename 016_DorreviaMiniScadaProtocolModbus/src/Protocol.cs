@@ -213,8 +213,8 @@ namespace Dorrevia.MiniScada.Protocol.Modbus
                         busyContentProgress?.Report($"Searching address {i} ...");
                         // A device counts as found only if both reads succeed. If the serial read
                         // throws, the catch also discards a version that was already read.
-                        resultVersion = await ReadRegistersAsync(false, (byte)i, 33034, 2);
-                        resultSerial = await ReadRegistersAsync(false, (byte)i, 33184, maxSerialLength);
+                        resultVersion = await ReadRegistersAsync(false, (byte)i, (ushort)ModbusRegisterAddress.Version, 2);
+                        resultSerial = await ReadRegistersAsync(false, (byte)i, (ushort)ModbusRegisterAddress.SerialNumber, maxSerialLength);
                     }
                     catch (TimeoutException e)
                     {

@@ -92,7 +92,7 @@ namespace Dorrevia.NovoCon.Bootloader.Firmware
 
             while (File.Count > 0)
             {
-                if (File.Count >= 242)
+                if (File.Count >= ModbusDefinitions.DataSize)
                 {
                     Records.Add(File.GetRange(0, ModbusDefinitions.DataSize));
                     File.RemoveRange(0, ModbusDefinitions.DataSize);
