@@ -152,11 +152,11 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             // firmware revision, Item2 the software version, Item3 the model name, Item4 the
             // object name prefix and Item5 the description. Gates other than 99, 100 and 101 get
             // the CO6 identity.
-            if (_gateId == 99)
+            if (_gateId == Globals.VirtualPortS)
                 _version = new Tuple<string, string, string, string, string>("FW 2.10", "SW 4.10", "Energy", "NovoCon-S-#", "Dorrevia NovoCon S actuator with BACnet MS/TP");
-            else if (_gateId == 100)
+            else if (_gateId == Globals.VirtualPortM)
                 _version = new Tuple<string, string, string, string, string>("FW 2.10", "SW 1.0", "Medium", "NovoCon-M-#", "Dorrevia NovoCon M actuator with BACnet MS/TP");
-            else if (_gateId == 101)
+            else if (_gateId == Globals.VirtualPortL)
                 _version = new Tuple<string, string, string, string, string>("FW 2.10", "SW 0.2", "Large", "NovoCon-L-#", "Dorrevia NovoCon L actuator with BACnet MS/TP");
             else
                 _version = new Tuple<string, string, string, string, string>("FW 2.00", "SW 3.90", "CO6", "NovoCon-S-CO6-#", "Dorrevia NovoCon S actuator with BACnet MS/TP");
@@ -697,7 +697,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             // AI, 1 AO, 44 AV, 16 BV, 24 MSV). Any other gate gives 63 (3 AI, 1 AO, 31 AV, 12 BV,
             // 13 MSV). Adding or removing a point in one branch changes only that gate's list; the
             // other branches are separate literals and must be edited separately.
-            if (this._gateId == 99)
+            if (this._gateId == Globals.VirtualPortS)
                 values = new List<BacnetValue> { 
                     new BacnetValue(BacnetApplicationTags.BACNET_APPLICATION_TAG_OBJECT_ID, new BacnetObjectId(BacnetObjectTypes.OBJECT_DEVICE, deviceId))
                     , new BacnetValue(BacnetApplicationTags.BACNET_APPLICATION_TAG_OBJECT_ID, new BacnetObjectId(BacnetObjectTypes.OBJECT_ANALOG_INPUT, (uint) 0))
@@ -792,7 +792,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
                     , new BacnetValue(BacnetApplicationTags.BACNET_APPLICATION_TAG_OBJECT_ID, new BacnetObjectId(BacnetObjectTypes.OBJECT_NOTIFICATION_CLASS, 0))
                     , new BacnetValue(BacnetApplicationTags.BACNET_APPLICATION_TAG_OBJECT_ID, new BacnetObjectId(BacnetObjectTypes.OBJECT_AVERAGING, 0))
                 };
-            else if (this._gateId == 100)
+            else if (this._gateId == Globals.VirtualPortM)
                 values = new List<BacnetValue> { 
                     new BacnetValue(BacnetApplicationTags.BACNET_APPLICATION_TAG_OBJECT_ID, new BacnetObjectId(BacnetObjectTypes.OBJECT_DEVICE, deviceId))
                     , new BacnetValue(BacnetApplicationTags.BACNET_APPLICATION_TAG_OBJECT_ID, new BacnetObjectId(BacnetObjectTypes.OBJECT_ANALOG_INPUT, (uint) 0))
@@ -882,7 +882,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
                     , new BacnetValue(BacnetApplicationTags.BACNET_APPLICATION_TAG_OBJECT_ID, new BacnetObjectId(BacnetObjectTypes.OBJECT_NOTIFICATION_CLASS, 0))
                     , new BacnetValue(BacnetApplicationTags.BACNET_APPLICATION_TAG_OBJECT_ID, new BacnetObjectId(BacnetObjectTypes.OBJECT_AVERAGING, 0))
                 }; 
-            else if (this._gateId == 101)
+            else if (this._gateId == Globals.VirtualPortL)
                 values = new List<BacnetValue> { 
                     new BacnetValue(BacnetApplicationTags.BACNET_APPLICATION_TAG_OBJECT_ID, new BacnetObjectId(BacnetObjectTypes.OBJECT_DEVICE, deviceId))
                     , new BacnetValue(BacnetApplicationTags.BACNET_APPLICATION_TAG_OBJECT_ID, new BacnetObjectId(BacnetObjectTypes.OBJECT_ANALOG_INPUT, (uint) 0))
@@ -1118,7 +1118,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             // turns into Add calls. It then throws an ArgumentException at runtime the first time
             // that branch runs, not at build time. When copying a line to add a point, change its
             // instance number as well as its unit.
-            if (_gateId == 99) {
+            if (_gateId == Globals.VirtualPortS) {
                 // Gate 99 has analog inputs 0 to 2 and analog values 0 to 27, 30 to 41 and 50 to
                 // 53. Instances 28, 29 and 42 to 49 are not defined. Values 50 to 53 are unitless
                 // and exist only on this gate. Values 33 and 34 are energy in kilowatt hours.
@@ -1170,7 +1170,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
                     , { new BacnetObjectId(BacnetObjectTypes.OBJECT_ANALOG_VALUE, 53), BacnetUnitsId.UNITS_NO_UNITS }
                 };
             }
-            else if (_gateId == 100) {
+            else if (_gateId == Globals.VirtualPortM) {
                 // Gate 100 has four analog inputs, 0 to 3, where gates 99 and the fallback have
                 // three. Input 3 is in degrees Celsius like inputs 1 and 2. Its analog values run
                 // 0 to 27 and 30 to 41, so there is nothing at 28, 29 or from 42 up. Several
@@ -1220,7 +1220,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
                     , { new BacnetObjectId(BacnetObjectTypes.OBJECT_ANALOG_VALUE, 41), BacnetUnitsId.UNITS_NO_UNITS }
                 };
             }
-            else if (_gateId == 101) {
+            else if (_gateId == Globals.VirtualPortL) {
                 // Gate 101 has analog inputs 0 to 3 and analog values 0 to 27, 30 to 42, and 47 to
                 // 49. Instances 28, 29 and 43 to 46 are absent. Values 0 and 1 are both in litres
                 // per hour, where gate 99 uses litres per hour and percent. Value 14 is percent,
@@ -1322,7 +1322,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             // branch that runs. Only 99, 100 and 101 have tables of their own. A further gate
             // needs its own else-if placed before the final else, because every number that
             // reaches the else gets the fallback table.
-            if (_gateId == 99)
+            if (_gateId == Globals.VirtualPortS)
             {
                 // Gate 99 has 89 points: 3 analog inputs, 1 analog output, 44 analog values, 17
                 // binary values and 24 multi-state values. The other tables are easiest to check
@@ -1433,7 +1433,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
                     { new BacnetObjectId(BacnetObjectTypes.OBJECT_MULTI_STATE_VALUE, 27), new VirtualValue(BacnetApplicationTags.BACNET_APPLICATION_TAG_UNSIGNED_INT, 1) }
                 };
             }
-            else if (_gateId == 100)
+            else if (_gateId == Globals.VirtualPortM)
             {
                 // Gate 100 has 87 points: 4 analog inputs, 1 analog output, 40 analog values, 17
                 // binary values and 25 multi-state values. It is the only table with a fourth
@@ -1542,7 +1542,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
                     { new BacnetObjectId(BacnetObjectTypes.OBJECT_MULTI_STATE_VALUE, 28), new VirtualValue(BacnetApplicationTags.BACNET_APPLICATION_TAG_UNSIGNED_INT, 1) }
                 };
             }
-            else if (_gateId == 101)
+            else if (_gateId == Globals.VirtualPortL)
             {
                 // Gate 101 has 90 points: 3 analog inputs, 1 analog output, 44 analog values, 17
                 // binary values and 25 multi-state values. It follows gate 99 closely, but analog

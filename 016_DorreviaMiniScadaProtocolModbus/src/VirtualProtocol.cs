@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Dorrevia.MiniScada.Interface;
+using Dorrevia.MiniScada.Utilities;
 using Dorrevia.MiniScada.Utilities.Logging;
 using Dorrevia.MiniScada.Utilities.PropertiesXml;
 
@@ -225,7 +226,7 @@ namespace Dorrevia.MiniScada.Protocol.Modbus
             else
             {
                 device = new Dictionary<int, ushort>();
-                if (_gateId == 99) //Virtual energy device
+                if (_gateId == Globals.VirtualPortS) //Virtual energy device
                 {
                     WriteSingle(device, 0x801A, 1); // HR_UNIT_CATEGORY
                     WriteSingle(device, 0x810A, 0x040A); // HR_ENERGY_DEVICE_TYPE
@@ -263,7 +264,7 @@ namespace Dorrevia.MiniScada.Protocol.Modbus
                     WriteSingle(device, 0x802B, 1);
                     WriteSingle(device, 0x8022, 1);
                 }
-                else if (_gateId == 100) //Virtual medium heat device
+                else if (_gateId == Globals.VirtualPortM) //Virtual medium heat device
                 {
                     WriteSingle(device, 0x801A, 1); // HR_UNIT_CATEGORY
                     WriteSingle(device, 0x810A, 0x0100); // HR_ENERGY_DEVICE_TYPE
@@ -295,7 +296,7 @@ namespace Dorrevia.MiniScada.Protocol.Modbus
                     WriteSingle(device, 0x802B, 1);
                     WriteSingle(device, 0x8022, 1);
                 }
-                else if (_gateId == 101) //Virtual large heat device
+                else if (_gateId == Globals.VirtualPortL) //Virtual large heat device
                 {
                     WriteSingle(device, 0x801A, 1); // HR_UNIT_CATEGORY
                     WriteSingle(device, 0x810A, 0x0014); // HR_ENERGY_DEVICE_TYPE
