@@ -82,12 +82,12 @@ namespace Dorrevia.MiniScada.WinUI
             // Make sure we're not off the bottom right corner or above or to the left of the main screen area
             if (windowRectangle.X < workingArea.X)
             {
-                windowRectangle.X = (int)workingArea.X;
+                windowRectangle.X = workingArea.X;
             }
 
             if (windowRectangle.Y < workingArea.Y)
             {
-                windowRectangle.Y = (int)workingArea.Y;
+                windowRectangle.Y = workingArea.Y;
             }
 
             if (windowRectangle.Right > workingArea.Right)

@@ -157,7 +157,7 @@ namespace Cynevex.Framework.Base.Communication
       }
       else
       {
-        instance = (T)(this.CreateWCFType<T>(configuration));
+        instance = this.CreateWCFType<T>(configuration);
       }
 
       instance = OnBLObjectCreated<Object>(instance);

@@ -894,7 +894,7 @@ namespace Cynevex.Framework.DataAccess.Server
     {
       SetTransaction(this.cmdID_ApplicationSelectByName, transaction, this.connection);
       this.cmdID_ApplicationSelectByName.Parameters["@Name"].Value = applicationName;
-      return (Guid)ExecuteScalar<Guid>(this.cmdID_ApplicationSelectByName);
+      return ExecuteScalar<Guid>(this.cmdID_ApplicationSelectByName);
     }
     #endregion
 

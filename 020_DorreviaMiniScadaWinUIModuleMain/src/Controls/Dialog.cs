@@ -71,7 +71,7 @@ namespace Dorrevia.MiniScada.WinUI.Module.Main.Controls
             // cleared from the style, and a zero result is raised as Win32Exception.
             IntPtr handle = new WindowInteropHelper(this).Handle;
             int inBits = UnsafeNativeMethods.GetWindowLong(handle, UnsafeNativeMethods.GWL_STYLE);
-            int orBits = ((int)inBits) & ~((int)UnsafeNativeMethods.WindowStyles.WS_MAXIMIZEBOX) & ~((int)UnsafeNativeMethods.WindowStyles.WS_MINIMIZEBOX);
+            int orBits = inBits & ~((int)UnsafeNativeMethods.WindowStyles.WS_MAXIMIZEBOX) & ~((int)UnsafeNativeMethods.WindowStyles.WS_MINIMIZEBOX);
             int result = UnsafeNativeMethods.SetWindowLong(handle, UnsafeNativeMethods.GWL_STYLE, orBits);
             if (result == 0)
             {

@@ -365,7 +365,7 @@ namespace Dorrevia.NovoCon.Bootloader.Firmware
 
             foreach (int dataBytesInt32 in Ints)
             {
-                CRC = CRC + (int)dataBytesInt32;
+                CRC = CRC + dataBytesInt32;
             }
             Data.RemoveRange(Length, MaximumSize - Length);  // Remove 0xFF bytes 
 
