@@ -37,9 +37,7 @@ namespace Dorrevia.MiniScada.Interface {
 
       double versionDoublePrecission = ParseVersionDouble(version);
 
-      int versionInt = (int) Math.Round((versionDoublePrecission*100), 0);
-
-       return versionInt;
+      return (int) Math.Round((versionDoublePrecission*100), 0);
     }
 
     /// <summary>

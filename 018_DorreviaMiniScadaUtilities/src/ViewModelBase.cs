@@ -41,8 +41,7 @@ namespace Dorrevia.MiniScada.Utilities
                 // This is a counter rather than a flag, so nested BeginLoadData/EndLoadData pairs
                 // work. Two begins and one end leave 1, which still reads as loading. A surplus
                 // end makes it negative, which also reads as loading.
-                bool loadingData = this._loadingData != 0;
-                return loadingData;
+                return this._loadingData != 0;
             }
         }
 

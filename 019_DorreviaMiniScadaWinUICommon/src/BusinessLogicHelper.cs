@@ -52,8 +52,7 @@ namespace Dorrevia.MiniScada.WinUI.Common
          using (var translations = new BusinessLogic.Translations())
          {
             // The lookup key is the culture name, such as "de-DE", not its display name.
-            var res = translations.GetTranslations(language.Language.Name);
-            return res;
+            return translations.GetTranslations(language.Language.Name);
          }
       }
 

@@ -327,8 +327,7 @@ namespace Dorrevia.NovoCon.Bootloader.Firmware
             u8Checksum = (byte)i32Checksum;
             finalCRCString_2 += u8Checksum.ToString("X2");
 
-            string[] CRCs = new string[2] { finalCRCString_1, finalCRCString_2 };
-            return CRCs;
+            return new string[2] { finalCRCString_1, finalCRCString_2 };
         }
         private static void SwapBytes(ref Int32 pData)
         {
