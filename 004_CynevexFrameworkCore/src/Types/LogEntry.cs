@@ -6,7 +6,6 @@ namespace Cynevex.Framework.Core.Types
     using System.Collections.Generic;
     using System.Diagnostics;
     using System.Xml.Serialization;
-    using TevtType = System.Diagnostics.TraceEventType;
     using EntLog = Microsoft.Practices.EnterpriseLibrary.Logging.LogEntry;
 
     #endregion Using Directives
@@ -71,7 +70,7 @@ namespace Cynevex.Framework.Core.Types
             string category, 
             int priority, 
             int eventId, 
-            TevtType severity, 
+            TraceEventType severity, 
             string title, 
             IDictionary<string, object> properties, 
             string typeName, 
@@ -115,7 +114,7 @@ namespace Cynevex.Framework.Core.Types
             ICollection<string> categories, 
             int priority, 
             int eventId, 
-           TevtType severity,              
+           TraceEventType severity,              
             string title, 
             IDictionary<string, object> properties, 
             string typeName, 

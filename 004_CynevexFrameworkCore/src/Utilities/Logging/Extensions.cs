@@ -9,7 +9,6 @@ namespace Cynevex.Framework.Core.Utilities.Logging
     using Cynevex.Framework.Core.Types;
     using Microsoft.Practices.EnterpriseLibrary.Logging;
 
-    using TevtType = System.Diagnostics.TraceEventType;
     using EntLog = Microsoft.Practices.EnterpriseLibrary.Logging.LogEntry;
     using LogEntry = Cynevex.Framework.Core.Types.LogEntry;
 
@@ -64,7 +63,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
             int eventId, 
             int priority, 
             string title, 
-            TevtType eventType, 
+            TraceEventType eventType, 
             IDictionary<string, object> extendedProperties, 
             bool callStack, 
             bool typeInfo)
@@ -144,7 +143,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
             int eventId, 
             int priority, 
             string title, 
-            TevtType eventType)
+            TraceEventType eventType)
         {
             return CreateLogEntry(
                     exception, 
@@ -184,7 +183,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
             int eventId, 
             int priority, 
             string title, 
-            TevtType eventType)
+            TraceEventType eventType)
         {
             return CreateLogEntry(
                     exception, 
@@ -210,7 +209,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
         /// <returns>
         /// The create log entry.
         /// </returns>
-        public static LogEntry CreateLogEntry(this Exception exception, string title, TevtType eventType)
+        public static LogEntry CreateLogEntry(this Exception exception, string title, TraceEventType eventType)
         {
             return CreateLogEntry(exception, 500, 1, title, eventType);
         }
@@ -234,7 +233,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
                 throw new ArgumentNullException("exception");
             }
 
-            return CreateLogEntry(exception, exception.Message, TevtType.Error);
+            return CreateLogEntry(exception, exception.Message, TraceEventType.Error);
         }
 
         /// <summary>
@@ -279,7 +278,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
             int eventId, 
             int priority, 
             string title, 
-            TevtType eventType,
+            TraceEventType eventType,
             IDictionary<string, object> extendedProperties, 
             bool callStack, 
             object sender, 
@@ -357,7 +356,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
             int eventId, 
             int priority, 
             string title, 
-            TevtType eventType, 
+            TraceEventType eventType, 
             object sender)
         {
             return CreateLogEntry(
@@ -402,7 +401,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
             int eventId, 
             int priority, 
             string title, 
-            TevtType eventType, 
+            TraceEventType eventType, 
             object sender)
         {
             return CreateLogEntry(
@@ -433,7 +432,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
         /// <returns>
         /// The create log entry.
         /// </returns>
-        public static LogEntry CreateLogEntry(this string message, string title, TevtType eventType, object sender)
+        public static LogEntry CreateLogEntry(this string message, string title, TraceEventType eventType, object sender)
         {
             return CreateLogEntry(
                     message, 
@@ -462,7 +461,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
         /// <exception cref="ArgumentNullException">
         /// Thrown when message is null.
         /// </exception>
-        public static LogEntry CreateLogEntry(this string message, TevtType eventType, object sender)
+        public static LogEntry CreateLogEntry(this string message, TraceEventType eventType, object sender)
         {
             if (message == null)
             {
@@ -517,7 +516,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
             int eventId, 
             int priority, 
             string title, 
-            TevtType eventType, 
+            TraceEventType eventType, 
             IDictionary<string, object> extendedProperties, 
             bool callStack, 
             bool typeInfo)
@@ -562,7 +561,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
             int eventId, 
             int priority, 
             string title, 
-            TevtType eventType)
+            TraceEventType eventType)
         {
             LogEntry logEntry = CreateLogEntry(
                                                 exception,
@@ -597,7 +596,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
             int eventId,
             int priority,
             string title,
-            TevtType eventType)
+            TraceEventType eventType)
         {
             LogEntry logEntry = CreateLogEntry(
                                               exception,
@@ -623,7 +622,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
         public static void ToLog(
             this Exception exception, 
             string title,
-            TevtType eventType)
+            TraceEventType eventType)
         {
             LogEntry logEntry = CreateLogEntry(
                                              exception,
@@ -681,7 +680,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
             int eventId, 
             int priority, 
             string title,
-            TevtType eventType,
+            TraceEventType eventType,
             IDictionary<string, object> extendedProperties, 
             bool callStack, 
             object sender, 
@@ -731,7 +730,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
             int eventId,
             int priority, 
             string title, 
-            TevtType eventType, 
+            TraceEventType eventType, 
             object sender)
         {
             LogEntry logEntry = CreateLogEntry(
@@ -771,7 +770,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
             int eventId, 
             int priority,
             string title, 
-            TevtType eventType, 
+            TraceEventType eventType, 
             object sender)
         {
             LogEntry logEntry = CreateLogEntry(
@@ -799,7 +798,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
         /// <param name="sender">
         /// The sender.
         /// </param>
-        public static void ToLog(this string message, string title, TevtType eventType, object sender)
+        public static void ToLog(this string message, string title, TraceEventType eventType, object sender)
         {
             LogEntry logEntry = CreateLogEntry(
                                                 message,
@@ -815,7 +814,7 @@ namespace Cynevex.Framework.Core.Utilities.Logging
         /// <param name="message">The message.</param>
         /// <param name="eventType">Type of the event.</param>
         /// <param name="sender">The sender.</param>
-        public static void ToLog(this string message, TevtType eventType, object sender)
+        public static void ToLog(this string message, TraceEventType eventType, object sender)
         {
             LogEntry logEntry = CreateLogEntry(message, eventType, sender);
             logEntry.ToLog();
