@@ -474,10 +474,10 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             try
             {
                 this.Properties.AddRange(this.LoadData(version, model));
-                var activers = this._protocolHelper.AllProperties.Properties.Where(x =>
+                var deviceObjectDefinitions = this._protocolHelper.AllProperties.Properties.Where(x =>
                     model.AreModelsRelated(x.Model) && version.IsVersionBetween(x.MinVersion, x.MaxVersion) &&
                     x.BacnetObjectType == (uint)BacnetObjectTypes.OBJECT_DEVICE);
-                foreach (var known in activers)
+                foreach (var known in deviceObjectDefinitions)
                 {
                     IProperty prop = this.Properties.Where(c => ((IValue)c).Address == known.Address).FirstOrDefault();
                     if (this.DeviceObject.Where(c => c.property.propertyIdentifier == known.BacnetPropertyIdentifier)
