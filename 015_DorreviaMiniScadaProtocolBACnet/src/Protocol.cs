@@ -544,8 +544,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             if (props == null || props.Count == 0 || !props.Any(c => c.property.propertyIdentifier == (uint) BacnetPropertyIds.PROP_OBJECT_IDENTIFIER))
                 throw new Exception("Wrong properties!");
 
-            var objectidentifier = props.First(c => c.property.propertyIdentifier == (uint)BacnetPropertyIds.PROP_OBJECT_IDENTIFIER);
-            return objectidentifier;
+            return props.First(c => c.property.propertyIdentifier == (uint)BacnetPropertyIds.PROP_OBJECT_IDENTIFIER);
         }
 
         #endregion
