@@ -379,8 +379,10 @@ namespace Cynevex.Framework.QueryBuilder.Core.Parsers
                         {
                             var value = RetrieveAttributeValue(whereElement, valueAttributeName);
                             // A missing or empty value attribute becomes a null operand instead of
-                            // a deserialization error.
-                            object deserializedValue = !String.IsNullOrEmpty(value) ? DeserializeValue(value, activeField.ValueType) : null;
+                            // a deserialization error. A user modification on a field with a lookup
+                            // filters on the lookup's display text, so its value stays a string.
+                            var valueType = isUserManipulationStyle && activeField.HasLookupDefined ? FieldValueType.String : activeField.ValueType;
+                            object deserializedValue = !String.IsNullOrEmpty(value) ? DeserializeValue(value, valueType) : null;
 
                             element.AddWhereElement(new ConditionElement(activeField, type, deserializedValue, isUserManipulationStyle));
                         }
@@ -630,10 +632,10 @@ namespace Cynevex.Framework.QueryBuilder.Core.Parsers
                 case FieldValueType.Date:
                 case FieldValueType.DateTime:
                     DateTime dateTime;
-                    // AssumeUniversal treats text without an offset as UTC. The result is then
-                    // converted to local time, so its Kind is Local, not Utc. Date and DateTime
+                    // AssumeLocal keeps the time of text without an offset as written. Text with an
+                    // offset is converted to local time, so the Kind is Local. Date and DateTime
                     // share this path, and any time part of a Date value is kept.
-                    if (!DateTime.TryParse(serializedValue, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal, out dateTime))
+                    if (!DateTime.TryParse(serializedValue, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out dateTime))
                     {
                         throw new ArgumentException(String.Format(CultureInfo.InvariantCulture, "Value {0} cannot be parsed as System.DateTime", serializedValue));
                     }
