@@ -76,6 +76,12 @@ namespace Dorrevia.MiniScada.WinUI.Common.Tests
             // The browser tab lists each point once, the device name too.
             Assert.Single(model.ValveProperties.ValveProperties, p => p.PropertyValue == "NovoCon-S-#00010010");
             Assert.Equal(new[] { 1, 2 }, model.Bootloader.Devices.Select(d => d.Id).OrderBy(i => i));
+            Assert.All(model.Bootloader.Devices, d => Assert.True(d.AllowUpdate));
+
+            // Firmware of another model's version range is refused for these Energy valves.
+            model.Bootloader.Firmware = new NovoconFirmware { Version = new NovoconFirmwareVersion(2, 10) };
+            model.Bootloader.SelectedAndCheckedValvesChange(new[] { _valves[1].Valve }, _valves[0].Valve);
+            Assert.All(model.Bootloader.Devices, d => Assert.False(d.AllowUpdate));
 
             model.SelectedValve = null;
             Assert.Empty(model.ValveProperties.ValveProperties);
@@ -121,6 +127,11 @@ namespace Dorrevia.MiniScada.WinUI.Common.Tests
             Assert.Equal(4, _valves[1].Valve.GetProperty<int>(NovoConProperty.ValveCommand));
             Assert.NotEqual(4, _valves[2].Valve.GetProperty<int>(NovoConProperty.ValveCommand));
 
+            // With no valve selected, as right after a search, every checked valve is written.
+            Select(1, 3).SelectedValve = null;
+            _service.DeAirCheckedDevices(null);
+            Assert.Equal(4, _valves[2].Valve.GetProperty<int>(NovoConProperty.ValveCommand));
+
             SearchedValves.ShellCallback(() => _service.NormalAllDevices(() => { }));
             Assert.Equal(new[] { 1, 1, 1 }, Values<int>(NovoConProperty.ValveCommand));
         }
@@ -142,6 +153,7 @@ namespace Dorrevia.MiniScada.WinUI.Common.Tests
             Assert.Equal(123, designFlows[0]);
             Assert.NotEqual(123, designFlows[1]);
             Assert.Equal(123, designFlows[2]);
+            Assert.True(_service.SetValveTypeForSelectedDevice(3));
 
             // Identify: the selected valve blinks, the others go dark.
             SearchedValves.ShellCallback(() => _service.LEDControlBlinkSelectedDevice(() => { }));

@@ -1338,7 +1338,7 @@ namespace Dorrevia.MiniScada.WinUI.Common.Services
             StopRefreshingDevices();
             foreach (ValveModelItem valve in Valves.CheckedValves.Where(i => i != null))
             {
-                if (Valves.SelectedValve.ValveId != valve.ValveId)
+                if (Valves.SelectedValve == null || Valves.SelectedValve.ValveId != valve.ValveId)
                 {
                     valve.Valve.SetProperty<T>(property, value);
                 }
@@ -1356,7 +1356,7 @@ namespace Dorrevia.MiniScada.WinUI.Common.Services
             StopRefreshingDevices();
             if (Valves.SelectedValve != null)
             {
-                Valves.SelectedValve.Valve.SetProperty<T>(property, value);
+                result = Valves.SelectedValve.Valve.SetProperty<T>(property, value);
             }
             if (EnableControl != null)
             {

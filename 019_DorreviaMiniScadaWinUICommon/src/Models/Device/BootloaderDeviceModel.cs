@@ -113,7 +113,7 @@ namespace Dorrevia.MiniScada.WinUI.Common.Models.Device
             try
             {
                 double currentValveVersion = deviceFirmwareVersion.ParseVersionDouble();
-                if (deviceModel.IsModelValid(deviceFirmwareVersion))
+                if (deviceModel.IsModelValid(firmwareVersion.ToString()))
                 {
                     // A CO6 model also needs a current version above 3.02, so 3.02 is refused and
                     // 3.03 is allowed.
