@@ -123,14 +123,12 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
     #region helper methods
 
     /// <summary>
-    /// Key is Instance*10000 + Type*1000, e.g. instance 3, type 2 gives 32000. Keys stay distinct
-    /// only while Type stays below 10 and instance fits the stated digit limit; larger values
-    /// overlap other keys or wrap the uint.
+    /// Key is Instance*10^11 + Type*10^7, e.g. instance 3, type 2 gives 300020000000; every
+    /// instance and type keeps its own digits, so keys stay distinct.
     /// </summary>
-    public static uint GetKeyFromBacnetObjectId(this BacnetObjectId value)
+    public static ulong GetKeyFromBacnetObjectId(this BacnetObjectId value)
     {
-      // instance number has to be limited to 4 digits
-      return (value.Instance * 10000) + ((uint)value.Type * 1000);
+      return (value.Instance * 100000000000UL) + ((ulong)value.Type * 10000000UL);
     }
 
     public static bool ArePropertiesInitialized(this List<IProperty> properties)

@@ -27,13 +27,13 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
         /// Numeric lookup key that combines the instance, object type and property identifier into
         /// one value.
         /// </summary>
-        public uint BACnetKey
+        public ulong BACnetKey
         {
             get
             {
-                // Example: Instance 5, Type 2 and property 85 give 5*10000 + 2*1000 + 85 = 52085.
-                // The arithmetic is uint, so large instances wrap around in an unchecked context.
-                return Instance*10000 + (uint)Type*1000 + property.propertyIdentifier;
+                // Example: Instance 5, Type 2 and property 85 give 5*10^11 + 2*10^7 + 85. Each
+                // field keeps its own digits, so no two objects or properties share a key.
+                return Instance*100000000000UL + (ulong)Type*10000000UL + property.propertyIdentifier;
             }
         }
 

@@ -68,6 +68,10 @@ namespace Dorrevia.MiniScada.Protocol.BACnet.Tests
                 Assert.InRange((float)Property(device, 50010).Value, 0f, 50f);
                 Assert.Equal((uint)BacnetUnitsId.UNITS_DEGREES_CELSIUS, Property(device, 50012).Value);
                 Assert.Equal(7u, mode.Value);
+
+                // A notification class object in a device's object list is no point of the model.
+                var objects = new List<BacnetValue> { new BacnetValue(BacnetObjectTypes.OBJECT_NOTIFICATION_CLASS, 1) };
+                Assert.Empty(objects.JoinValues(Definitions(), () => "4.10", () => "Energy"));
             }
         }
 

@@ -226,24 +226,24 @@ namespace Dorrevia.MiniScada.Utilities.PropertiesXml
     }
 
     [XmlIgnore]
-    public UInt32 BACnetKey
+    public UInt64 BACnetKey
     {
       get
       {
-        // Instance 3, type 2, identifier 85 gives 30000 + 2000 + 85 = 32085. Types of 10 or more
-        // and identifiers of 1000 or more overlap neighbouring keys, and the uint product wraps
-        // above about 429496 instances.
-        return this.BacnetObjectInstance * 10000 + this.BacnetObjectType * 1000 + this.BacnetPropertyIdentifier;
+        // Instance 3, type 2, identifier 85 gives 3*10^11 + 2*10^7 + 85, the same key as
+        // BacnetValueExtFlattened.BACnetKey; each field keeps its own digits.
+        return this.BacnetObjectInstance * 100000000000UL + this.BacnetObjectType * 10000000UL + this.BacnetPropertyIdentifier;
       }
     }
 
     [XmlIgnore]
-    public UInt32 BACnetKeyTwo3rd
+    public UInt64 BACnetKeyTwo3rd
     {
       get
       {
-        // The same key without the property identifier, e.g. 32000 for instance 3, type 2.
-        return this.BacnetObjectInstance * 10000 + this.BacnetObjectType * 1000;
+        // The same key without the property identifier, e.g. 3*10^11 + 2*10^7 for instance 3,
+        // type 2.
+        return this.BacnetObjectInstance * 100000000000UL + this.BacnetObjectType * 10000000UL;
       }
     }
   }
