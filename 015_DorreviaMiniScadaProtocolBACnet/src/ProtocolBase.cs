@@ -524,6 +524,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             catch (Exception e)
             {
                 var strerror = e.Message;
+                Logger.ToLog(e, "Exception in SubscribeCOV! Message: " + strerror, TraceEventType.Error);
             }
         }
 
@@ -538,6 +539,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             catch (Exception e)
             {
                 var strerror = e.Message;
+                Logger.ToLog(e, "Exception in UnSubscribeCOV! Message: " + strerror, TraceEventType.Error);
             }
         }
 
