@@ -78,7 +78,7 @@ namespace Dorrevia.NovoCon.Bootloader
             byte[] bytes = new byte[128];
             using (Aes aesAlg = Aes.Create())
             {
-                aesAlg.Mode = CipherMode.CBC;
+                aesAlg.Mode = CipherMode.ECB;
                 aesAlg.Padding = PaddingMode.None;
                 ICryptoTransform decryptor = aesAlg.CreateDecryptor(Key, IV);
                 decryptor.TransformBlock(byte_to_decrypt, 0, 128, bytes, 0);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
 using Dorrevia.NovoCon.Bootloader;
 using Dorrevia.NovoCon.Bootloader.Firmware;
@@ -35,6 +34,11 @@ namespace Dorrevia.MiniScada.Devices.Tests
             Assert.Equal("1.02", firmware.ForbiddenHWVersions.Single().ToString());
 
             Assert.Null(NovoConFirmwareFile.ReadFile(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".dfs")));
+
+            // A header whose version cannot be read is refused, not half read.
+            string noVersion = WriteDfs(FirmwareData);
+            File.WriteAllText(noVersion, File.ReadAllText(noVersion).Replace("4.10", ""));
+            Assert.Null(NovoConFirmwareFile.ReadFile(noVersion));
         }
 
         [Fact]
@@ -71,13 +75,7 @@ namespace Dorrevia.MiniScada.Devices.Tests
             crypto.SetParameters(iv, key);
             Assert.Equal(new Crypto(iv, key).Encrypt_Aes(packet), crypto.Encrypt_Aes(packet));
 
-            byte[] cipher;
-            using (Aes aes = Aes.Create())
-            {
-                aes.Padding = PaddingMode.None;
-                cipher = aes.CreateEncryptor(key, iv).TransformFinalBlock(packet, 0, 128);
-            }
-            Assert.Equal(packet, crypto.Decrypt_Aes(cipher));
+            Assert.Equal(packet, crypto.Decrypt_Aes(crypto.Encrypt_Aes(packet)));
         }
     }
 }

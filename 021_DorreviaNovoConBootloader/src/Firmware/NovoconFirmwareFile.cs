@@ -67,7 +67,7 @@ namespace Dorrevia.NovoCon.Bootloader.Firmware
                 line = sr.ReadLine();
                 while ((line = sr.ReadLine()) != null)
                 {
-                    tempData.AddRange(StringToByteArray(line.Substring(9, Convert.ToInt32(line.Substring(1, 2), 16))).ToList());
+                    tempData.AddRange(StringToByteArray(line.Substring(9, Convert.ToInt32(line.Substring(1, 2), 16) * 2)).ToList());
                 }
             }
             return tempData;
@@ -152,8 +152,10 @@ namespace Dorrevia.NovoCon.Bootloader.Firmware
 
                         ParseLines(ReturnFirmware, ReadLine);
                     }
-                    catch
+                    catch when (ReadLine == null)
                     {
+                        // Only the end of the file ends the header here; a line that fails to
+                        // parse fails the read.
                         return ReturnFirmware;
                     }
                 }
