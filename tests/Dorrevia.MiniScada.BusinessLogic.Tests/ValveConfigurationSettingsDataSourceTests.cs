@@ -15,10 +15,18 @@ namespace Dorrevia.MiniScada.BusinessLogic.Tests
         private readonly string _settingsName = "Tests " + Guid.NewGuid().ToString("N");
         private readonly string _csvFile = Path.GetTempFileName();
 
+        private string SettingsFile
+        {
+            get
+            {
+                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
+                    "Dorrevia", "NovoCon Configuration Tool", "ConfigurationSettings", _settingsName + ".json");
+            }
+        }
+
         public void Dispose()
         {
-            File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
-                "Dorrevia", "NovoCon Configuration Tool", "ConfigurationSettings", _settingsName + ".json"));
+            File.Delete(SettingsFile);
             File.Delete(_csvFile);
         }
 
@@ -43,6 +51,11 @@ namespace Dorrevia.MiniScada.BusinessLogic.Tests
             Assert.Equal(new[] { 150.0, 200.0, 300.0 }, read.Select(s => s.DesignFlow));
             Assert.Null(read[0].LocationDescription);
             Assert.Equal(210, read[1].HeatingDesignFlow);
+
+            // A stored file that cannot be read is not overwritten.
+            File.WriteAllText(SettingsFile, "[ broken");
+            Assert.False(_source.SaveSettings(new List<ValveConfigurationSettings> { new ValveConfigurationSettings { Model = "NovoCon S" } }, _settingsName));
+            Assert.Equal("[ broken", File.ReadAllText(SettingsFile));
         }
 
         [Fact]

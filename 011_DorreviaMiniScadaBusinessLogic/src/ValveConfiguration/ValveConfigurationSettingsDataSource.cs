@@ -213,11 +213,15 @@ namespace Dorrevia.MiniScada.BusinessLogic.ValveConfiguration
         /// <summary>
         /// Merges into the settings already stored under this name. An entry with the same Model
         /// and Version replaces the old one, and any other entry is added. The whole list is then
-        /// rewritten.
+        /// rewritten. A stored file that cannot be read is left as it is and false is returned.
         /// </summary>
         public bool SaveSettings(IList<ValveConfigurationSettings> settings, string settingsName)
         {
             var currentSettings = GetSettings(settingsName);
+            if (currentSettings.Count == 0 && File.Exists(Path.Combine(_settingsFolder, settingsName + ".json")))
+            {
+                return false;
+            }
 
             foreach (ValveConfigurationSettings setting in settings)
             {
