@@ -141,8 +141,8 @@ namespace Dorrevia.MiniScada.WinUI
 
         private void CheckIfLoadingCompleted()
         {
-            // If loading failed, settings or translations stay null and the callback is never
-            // invoked.
+            // If loading failed, settings or translations stay null and the loader reports the
+            // failure instead.
             if (this.UserSettings != null
                 && this.Translations != null
                 && this.IsSplashScreenFinished)
@@ -185,9 +185,11 @@ namespace Dorrevia.MiniScada.WinUI
             }
             catch (Exception ex)
             {
-                // The exception is logged and swallowed, so Start returns normally with whatever
-                // was loaded before the failure.
+                // The exception is logged and the failure is handed to the callback on the UI
+                // thread, which runs it once Start has returned.
                 Logger.ToLog(ex);
+                CoreAppDataLoaderFailureSource failureSource = this.ApplicationCodeLists == null ? CoreAppDataLoaderFailureSource.CodeListLoading : CoreAppDataLoaderFailureSource.TranslationLoading;
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => this._dataLoadedCallback(failureSource, ex)));
             }
         }
     }
