@@ -33,7 +33,7 @@ namespace Dorrevia.MiniScada.Protocol.BACnet
             {
                 // Example: Instance 5, Type 2 and property 85 give 5*10^11 + 2*10^7 + 85. Each
                 // field keeps its own digits, so no two objects or properties share a key.
-                return Instance*100000000000UL + (ulong)Type*10000000UL + property.propertyIdentifier;
+                return new BacnetObjectId(Type, Instance).GetKeyFromBacnetObjectId() + property.propertyIdentifier;
             }
         }
 

@@ -217,8 +217,9 @@ namespace Dorrevia.MiniScada.BusinessLogic.ValveConfiguration
         /// </summary>
         public bool SaveSettings(IList<ValveConfigurationSettings> settings, string settingsName)
         {
+            string settingsFile = Path.Combine(_settingsFolder, settingsName + ".json");
             var currentSettings = GetSettings(settingsName);
-            if (currentSettings.Count == 0 && File.Exists(Path.Combine(_settingsFolder, settingsName + ".json")))
+            if (currentSettings.Count == 0 && File.Exists(settingsFile))
             {
                 return false;
             }
@@ -245,7 +246,7 @@ namespace Dorrevia.MiniScada.BusinessLogic.ValveConfiguration
             // and the stored file is left as it was only if the write never started.
             try
             {
-                File.WriteAllText(Path.Combine(_settingsFolder, settingsName + ".json"),
+                File.WriteAllText(settingsFile,
                     JsonConvert.SerializeObject(currentSettings, Formatting.Indented));
             }
             catch (Exception)

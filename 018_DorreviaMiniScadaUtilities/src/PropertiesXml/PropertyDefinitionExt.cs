@@ -232,7 +232,7 @@ namespace Dorrevia.MiniScada.Utilities.PropertiesXml
       {
         // Instance 3, type 2, identifier 85 gives 3*10^11 + 2*10^7 + 85, the same key as
         // BacnetValueExtFlattened.BACnetKey; each field keeps its own digits.
-        return this.BacnetObjectInstance * 100000000000UL + this.BacnetObjectType * 10000000UL + this.BacnetPropertyIdentifier;
+        return this.BACnetKeyTwo3rd + this.BacnetPropertyIdentifier;
       }
     }
 
